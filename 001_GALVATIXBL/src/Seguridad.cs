@@ -1,0 +1,30 @@
+using System;
+
+namespace GALVATIX.BL
+{
+    /// <summary>
+    /// Clase para llevar acabo operaciones de seguridad
+    /// </summary>
+    public static class Seguridad
+    {
+        /// <summary>
+        /// The result code from the repository is returned as is.
+        /// </summary>
+        public static int Verificar(String alias, String clave)
+        {
+            DL.UsuarioRepository repositorio = new DL.UsuarioRepository();
+            int resultado = repositorio.VerificarClave(alias, clave);
+            return resultado;
+        }
+
+        /// <summary>
+        /// Returns the repository's outcome of storing the new password.
+        /// </summary>
+        public static bool CambiarPassword(String alias, String clave)
+        {
+            DL.UsuarioRepository repositorio = new DL.UsuarioRepository();
+            bool resultado = repositorio.CambiarClave(alias, clave);
+            return resultado;
+        }
+    }
+}

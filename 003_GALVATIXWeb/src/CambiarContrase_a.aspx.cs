@@ -1,0 +1,23 @@
+using System;
+using System.Web.UI;
+using System.Web;
+using GALVATIX.BL;
+using GALVATIX.DL;
+
+namespace GALVATIX.Web
+{
+    public class CambiarContraseña : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            UsuarioRepository usInterfaz = new UsuarioRepository();
+            //Si se venció la contraseña o el administrador  obligo a cambiar
+            if (usInterfaz.VencerLaClave(((Usuario)Session["Usuario"]).Alias) == true)
+            {
+                Session["Usuario"] = null;
+                System.Web.Security.FormsAuthentication.SignOut();
+                Response.Redirect("~\\Inicio.aspx");
+            }
+        }
+    }
+}

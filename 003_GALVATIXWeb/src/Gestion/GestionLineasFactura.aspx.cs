@@ -1,0 +1,340 @@
+using System;
+using System.Drawing;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using GALVATIX.DL;
+using GALVATIX.BL;
+
+namespace GALVATIX.Web.Gestion
+{
+    public partial class GestionLineasFactura : Page
+    {
+        /// <summary>
+        /// Hides the base Master so the page can call SetStatus and CleanStatus on the typed master
+        /// page directly.
+        /// </summary>
+        public MasterPage Master
+        {
+            get { return (MasterPage)base.Master; }
+        }
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            // The permission check and the first bind run only on the first request; postbacks
+            // rely on view state to rebuild the grids.
+            if (!IsPostBack)
+            {
+                // Only users whose Factura flag is set may use this page; everyone else is sent to
+                // the not-authorised page.
+                if (((Usuario)Session["Usuario"]).Factura == false)
+                {
+                    Response.Redirect("~\\no_autorizado.aspx");
+                }
+                txtFilter.Focus();
+                // Binds the invoice list once on first load so it shows without pressing the
+                // filter button.
+                Enlazar_datos();
+            }
+        }
+
+        /// <summary>
+        /// Rebinds the invoice list and reports any failure in the status area instead of letting
+        /// it reach the error page.
+        /// </summary>
+        private void Enlazar_datos()
+        {
+            try
+            {
+                GridView1.DataBind();
+            }
+            catch (Exception ex)
+            {
+                Master.SetStatus("Se ha producido un error al intentar mostrar los datos de la rejilla. Razón :" + ex.Message, Color.Red);
+            }
+        }
+        #region Errores no controlados
+        public void Page_Error(object sender, System.EventArgs e)
+        {
+        }
+        protected void Page_PreRenderComplete(object sender, EventArgs e)
+        {
+        }
+        #endregion
+        #region RejillaLineas
+        
+        protected void GridView2_RowDeleting(object sender, GridViewDeleteEventArgs e)
+        {
+        }
+        /// <summary>
+        /// Runs after the line data source has tried the delete. It reports the outcome and
+        /// refreshes the invoice header and its line grid.
+        /// </summary>
+        protected void GridView2_RowDeleted(object sender, GridViewDeletedEventArgs e)
+        {
+            if (e.Exception != null)
+            {
+                // The inner exception, when present, carries the data layer's own message, which
+                // is more useful to the user.
+                if (e.Exception.InnerException != null)
+                {
+                    Master.SetStatus("Error : No se ha podido borrar el registro </br>" + e.Exception.InnerException.Message, System.Drawing.Color.Red);
+                }
+                else
+                {
+                    Master.SetStatus("Error : No se ha podido borrar el registro </br>" + e.Exception.Message, System.Drawing.Color.Red);
+                }
+                // Marking the exception handled stops it from propagating, so the page renders
+                // with the status message.
+                e.ExceptionHandled = true;
+                return;
+            }
+
+            // AffectedRows comes from odsGeneralLineas_Deleted. Any count other than 1, including
+            // 0 when another user already removed the row, counts as not deleted.
+            if (e.AffectedRows != 1)
+            {
+                Master.SetStatus("Atención. Registro no borrado. Quizas ha sido borrado por otro usuario", System.Drawing.Color.Red);
+            }
+            else
+            {
+                Master.SetStatus("Registro borrado", System.Drawing.Color.SteelBlue);
+            }
+            // The header is rebound as well as the lines, so any figures it shows from the lines
+            // stay current after a delete.
+            GridViewUnico.DataBind();
+            GridView2.DataBind();
+        }
+        #endregion
+
+        #region Botones de rejilla
+        /// <summary>
+        /// Selecting an invoice switches the page from the search view to the detail view. The list
+        /// and filter are hidden, and the chosen invoice and its lines are shown.
+        /// </summary>
+        protected void GridView1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Master.CleanStatus();
+                GridViewUnico.Visible = true;
+                // GridViewUnico is bound after GridView1's selection has changed, so it picks up
+                // the newly selected key.
+                GridViewUnico.DataBind();
+                GridView1.Visible = false;
+                SearchTable.Visible = false;
+                GridView2.Visible = true;
+                GridView2.DataBind();
+            }
+            catch (Exception ex)
+            {
+                Master.SetStatus("No se ha podido seleccionar la factura solicitada. Razón :" + ex.Message, Color.Red);
+            }
+        }
+        /// <summary>
+        /// Selecting a line opens it in the form in edit mode.
+        /// </summary>
+        protected void GridView2_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Master.CleanStatus();
+                FormView1.Visible = true;
+                FormView1.ChangeMode(FormViewMode.Edit);
+            }
+            catch (Exception ex)
+            {
+                Master.SetStatus("No se ha podido modificar el registro. Razón :" + ex.Message, Color.Red);
+            }
+        }
+        #endregion
+        #region Eventos Rejilla
+        /// <summary>
+        /// Adds a browser confirmation to each row's delete button. Returning false from the
+        /// onclick cancels the postback.
+        /// </summary>
+        protected void GridView2_RowDataBound(object sender, GridViewRowEventArgs e)
+        {
+            if (e.Row.RowType == DataControlRowType.DataRow)
+            {
+                LineaFactura row = e.Row.DataItem as LineaFactura;
+                // Assumes the delete button is the first control of the first column.
+                ImageButton btn = (ImageButton)e.Row.Cells[0].Controls[0];
+                // Single quotes in the text become double quotes so they cannot close the
+                // JavaScript string literal. For example, a line with Orden 3 reads "Atención, se
+                // borrarán los datos de 3-…".
+                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(row.Orden.ToString()) + "-" + Server.HtmlEncode(row.Texto.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
+            }
+        }
+        /// <summary>
+        /// Cancel closes the form without saving and rebinds the lines so they show the stored
+        /// values.
+        /// </summary>
+        protected void FormView1_ItemCommand(object sender, FormViewCommandEventArgs e)
+        {
+            switch (e.CommandName)
+            {
+                case "Cancel":
+                    Master.SetStatus("Actualización cancelada", System.Drawing.Color.SteelBlue);
+                    FormView1.ChangeMode(FormViewMode.ReadOnly);
+                    FormView1.Visible = false;
+                    GridView2.DataBind();
+                    break;
+            }
+
+        }
+        /// <summary>
+        /// The new line gets its parent invoice key from the row selected in GridView1, since the
+        /// form itself does not carry it.
+        /// </summary>
+        protected void FormView1_ItemInserting(object sender, FormViewInsertEventArgs e)
+        {
+            e.Values.Add("FacturaID", GridView1.SelectedDataKey.Value);
+        }
+        /// <summary>
+        /// Reports the result of an insert. On failure the form stays in insert mode so the typed
+        /// values are not lost.
+        /// </summary>
+        protected void FormView1_ItemInserted(object sender, FormViewInsertedEventArgs e)
+        {
+            if (e.Exception != null)
+            {
+                if (e.Exception.InnerException != null)
+                {
+                    Master.SetStatus("Error : No se ha podido insertar el registro <br>" + e.Exception.InnerException.Message, System.Drawing.Color.Red);
+                }
+                else
+                {
+                    Master.SetStatus("Error : No se ha podido insertar el registro <br>" + e.Exception.Message, System.Drawing.Color.Red);
+                }
+                e.ExceptionHandled = true;
+                e.KeepInInsertMode = true;
+                return;
+            }
+            // AffectedRows is filled in from the data method's return value by
+            // odsDetalle_Inserted.
+            if (e.AffectedRows != 1)
+            {
+                Master.SetStatus("Atención. Registro no añadido.", System.Drawing.Color.Red);
+            }
+            else
+            {
+                Master.SetStatus("Registro añadido correctamente", System.Drawing.Color.SteelBlue);
+            }
+            // On success the form is hidden, then the header and lines are rebound so the new line
+            // appears.
+            FormView1.Visible = false;
+            GridViewUnico.DataBind();
+            GridView2.DataBind();
+        }
+        protected void FormView1_ItemUpdating(object sender, FormViewUpdateEventArgs e)
+        {
+        }
+        /// <summary>
+        /// Reports the result of an update. On failure the form stays in edit mode with the user's
+        /// values.
+        /// </summary>
+        protected void FormView1_ItemUpdated(object sender, FormViewUpdatedEventArgs e)
+        {
+            if (e.Exception != null)
+            {
+                if (e.Exception.InnerException != null)
+                {
+                    Master.SetStatus("Error : No se ha podido modificar el registro </br>" + e.Exception.InnerException.Message, System.Drawing.Color.Red);
+                }
+                else
+                {
+                    Master.SetStatus("Error : No se ha podido modificar el registro </br>" + e.Exception.Message, System.Drawing.Color.Red);
+                }
+                e.ExceptionHandled = true;
+                e.KeepInEditMode = true;
+                return;
+            }
+
+            // A count other than 1 covers both nothing changed and a row removed by another user.
+            if (e.AffectedRows != 1)
+            {
+                Master.SetStatus("Atención. Modificación no grabada. No existen modificaciones o quizas ha sido borrado por otro usuario", System.Drawing.Color.Red);
+            }
+            else
+            {
+                Master.SetStatus("Registro modificado", System.Drawing.Color.SteelBlue);
+            }
+            FormView1.Visible = false;
+            GridViewUnico.DataBind();
+            GridView2.DataBind();
+        }
+        protected void FormView1_DataBound(object sender, EventArgs e)
+        {
+        }
+        #endregion
+        #region Filtrar datos
+        /// <summary>
+        /// Clears old messages and rebinds the invoice list with the current filter.
+        /// </summary>
+        protected void btnFilter_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Master.CleanStatus();
+                Enlazar_datos();
+            }
+            catch (Exception ex)
+            {
+                // Uses the inner message only when it exists and is non-empty, and otherwise falls
+                // back to the outer message.
+                if (ex.InnerException != null && ex.InnerException.Message != string.Empty)
+                {
+                    Master.SetStatus("Se ha producido un error al intentar filtrar los datos de la rejilla. Razón :" + ex.InnerException.Message, Color.Red);
+                }
+                else
+                {
+                    Master.SetStatus("Se ha producido un error al intentar filtrar los datos de la rejilla. Razón :" + ex.Message, Color.Red);
+                }
+            }
+        }
+
+        protected void GridView2_PreRender(object sender, EventArgs e)
+        {
+        }
+        #endregion
+        #region Eventos del objectdatasource
+        
+        /// <summary>
+        /// The data methods return an int row count. Copying it into AffectedRows is what lets the
+        /// Deleted, Inserted and Updated handlers tell success from no-op. When the method returns
+        /// nothing, the count is left unchanged.
+        /// </summary>
+        protected void odsGeneralLineas_Deleted(object sender, ObjectDataSourceStatusEventArgs e)
+        {
+            if (e.ReturnValue != null)
+                e.AffectedRows = (int)e.ReturnValue;
+        }
+
+        protected void odsDetalle_Updated(object sender, ObjectDataSourceStatusEventArgs e)
+        {
+            if (e.ReturnValue != null)
+                e.AffectedRows = (int)e.ReturnValue;
+        }
+
+        protected void odsDetalle_Inserted(object sender, ObjectDataSourceStatusEventArgs e)
+        {
+            if (e.ReturnValue != null)
+                e.AffectedRows = (int)e.ReturnValue;
+        }
+        #endregion
+
+        /// <summary>
+        /// The NuevaLinea command on the invoice header opens an empty form in insert mode for a
+        /// new line.
+        /// </summary>
+        protected void GridViewUnico_RowCommand(object sender, GridViewCommandEventArgs e)
+        {
+            if (e.CommandName == "NuevaLinea")
+            {
+                Master.CleanStatus();
+                FormView1.Visible = true;
+                FormView1.ChangeMode(FormViewMode.Insert);
+            }
+        }
+    }
+}

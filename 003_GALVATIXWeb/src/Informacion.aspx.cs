@@ -1,0 +1,7 @@
+namespace GALVATIX.Web
+{
+    public partial class Informacion : System.Web.UI.Page
+    {
+         
+    }
+}

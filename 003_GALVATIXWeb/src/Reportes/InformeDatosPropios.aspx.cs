@@ -1,0 +1,48 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using GALVATIX.BL;
+
+namespace GALVATIX.Web.Reportes
+{
+    public partial class InformeDatosPropios : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsPostBack)
+            {
+                #region control de acceso según perfil
+                if (((GALVATIX.DL.Usuario)Session["Usuario"]).Administracion == false)
+                {
+                    Response.Redirect(@"~\no_autorizado.aspx");
+                }
+                #endregion
+
+                #region carga del informe
+                ReportViewer1.Visible = true;
+                ReportViewer1.ProcessingMode = Microsoft.Reporting.WebForms.ProcessingMode.Local;
+                ReportViewer1.LocalReport.ReportPath
+                    = Server.MapPath("~/Reportes/DatosPropios.rdlc");
+                ReportViewer1.LocalReport.DataSources.Clear();
+
+                Microsoft.Reporting.WebForms.ReportDataSource datasource
+                    = new Microsoft.Reporting.WebForms.ReportDataSource("dsDatosPropios", odsDatosPropios);
+                ReportViewer1.LocalReport.DataSources.Add(datasource);
+                #endregion
+
+                //No parameters
+                ReportViewer1.LocalReport.Refresh();
+            }
+        }
+        #region Generated Code
+        public new MasterPage Master
+        {
+            get { return ((MasterPage)(base.Master)); }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using GALVATIX.BL;
+
+namespace GALVATIX.Web.Reportes
+{
+    public partial class InformeResultados : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsPostBack)
+            {
+                #region control de acceso según perfil
+                if (((GALVATIX.DL.Usuario)Session["Usuario"]).Contabilidad == false)
+                {
+                    Response.Redirect(@"~\no_autorizado.aspx");
+                }
+                #endregion
+
+                //Inicialización de los filtros de fecha en un rango de 3 meses
+                FechaDesdeTextBox.Text = DateTime.Today.AddMonths(-3).ToShortDateString();
+                FechaHastaTextBox.Text = DateTime.Today.ToShortDateString();
+            }
+        }
+
+        protected void btnMostrar_Click(object sender, EventArgs e)
+        {
+            HeaderTable.Visible = false;
+            SearchTable.Visible = false;
+            ReportViewer1.Visible = true;
+
+            ReportViewer1.ProcessingMode = Microsoft.Reporting.WebForms.ProcessingMode.Local;
+            ReportViewer1.LocalReport.ReportPath=Server.MapPath("~/Reportes/Resultados.rdlc");
+            ReportViewer1.LocalReport.DataSources.Clear();
+
+            Microsoft.Reporting.WebForms.ReportDataSource datasource 
+                = new Microsoft.Reporting.WebForms.ReportDataSource("dsResultados", odsResultados);
+            ReportViewer1.LocalReport.DataSources.Add(datasource);
+
+            //carga de los parámetros de filtrado de las fechas
+            Microsoft.Reporting.WebForms.ReportParameter par1
+                = new Microsoft.Reporting.WebForms.ReportParameter("FechaDesde", FechaDesdeTextBox.Text);
+            ReportViewer1.LocalReport.SetParameters(new Microsoft.Reporting.WebForms.ReportParameter[] { par1 });
+            Microsoft.Reporting.WebForms.ReportParameter par2
+                = new Microsoft.Reporting.WebForms.ReportParameter("FechaHasta", FechaHastaTextBox.Text);
+            ReportViewer1.LocalReport.SetParameters(new Microsoft.Reporting.WebForms.ReportParameter[] { par2 });
+
+            ReportViewer1.LocalReport.Refresh();
+        }
+
+        #region Generated Code
+
+        public new MasterPage Master
+        {
+            get { return (MasterPage)(base.Master); }
+        }
+        #endregion
+    }
+}
