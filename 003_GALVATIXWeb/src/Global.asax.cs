@@ -10,7 +10,6 @@ namespace GALVATIX.Web
     {
         protected void Application_Start(object sender, EventArgs e)
         {
-            System.Web.UI.ValidationSettings.UnobtrusiveValidationMode = System.Web.UI.UnobtrusiveValidationMode.None ;
         }
 
         protected void Session_Start(object sender, EventArgs e)

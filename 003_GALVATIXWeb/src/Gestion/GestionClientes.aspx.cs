@@ -220,7 +220,7 @@ namespace GALVATIX.Web.Gestion
             TextBox TBIban = (TextBox)FormView1.Row.FindControl(((CustomValidator)source).ControlToValidate);
 
             string Mensage = string.Empty;
-            if (!Cuenta.CompruebaIBAN(TBIban.Text, ref Mensage ))
+            if (!Cuenta.CompruebaIBAN(TBIban.Text, out Mensage ))
             {
                 (source as CustomValidator).ErrorMessage = "- IBAN incorrecto. Razón: " + Mensage;
                 args.IsValid = false;

@@ -230,7 +230,7 @@ namespace GALVATIX.Web.Gestion {
             // works for whichever field it is attached to.
             TextBox tbx = (TextBox)FormView1.Row.FindControl(((CustomValidator)source).ControlToValidate);
             string mensaje = string.Empty;
-            if (!GALVATIX.BL.Cuenta.CompruebaIBAN(tbx.Text, ref mensaje)) {
+            if (!GALVATIX.BL.Cuenta.CompruebaIBAN(tbx.Text, out mensaje)) {
                 ((CustomValidator)source).ErrorMessage = "- IBAN incorrecto. Razón: " + mensaje;
                 args.IsValid = false;
             } else {

@@ -35,9 +35,9 @@ namespace GALVATIX.Web.Gestion
         /// Typed access to the master page so status messages can be shown through SetStatus and
         /// CleanStatus.
         /// </summary>
-        public Gestion.MasterPage Master
+        public MasterPage Master
         {
-            get { return (Gestion.MasterPage)base.Master; }
+            get { return (MasterPage)base.Master; }
         }
 
         protected void Page_Load(object sender, EventArgs e)

@@ -34,9 +34,9 @@ namespace GALVATIX.Web.Gestion
         protected ObjectDataSource odsGeneral;
         protected ObjectDataSource odsDetalle;
 
-        public Gestion.MasterPage Master
+        public MasterPage Master
         {
-            get { return (Gestion.MasterPage)base.Master; }
+            get { return (MasterPage)base.Master; }
         }
 
         protected void Page_Load(object sender, EventArgs e)

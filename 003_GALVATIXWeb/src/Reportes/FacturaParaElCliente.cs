@@ -36,9 +36,9 @@ namespace GALVATIX.Web.Reportes
         protected ObjectDataSource odsUnaFactura;
         protected ObjectDataSource odsGeneralLineas;
 
-        public Reportes.MasterPage Master
+        public MasterPage Master
         {
-            get { return (Reportes.MasterPage)base.Master; }
+            get { return (MasterPage)base.Master; }
         }
 
         protected void Page_Load(object sender, EventArgs e)
@@ -102,7 +102,7 @@ namespace GALVATIX.Web.Reportes
             // Make sure we aren't in header/footer rows
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                var DataRow = e.Row.DataItem as DL.LineaFacturacion;
+                var DataRow = e.Row.DataItem as DL.LineaFactura;
             }
         }
 

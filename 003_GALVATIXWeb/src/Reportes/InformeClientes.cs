@@ -12,9 +12,9 @@ namespace GALVATIX.Web.Reportes
         protected ReportViewer ReportViewer1;
         protected ObjectDataSource odsClientes;
 
-        public Reportes.MasterPage Master
+        public MasterPage Master
         {
-            get { return (Reportes.MasterPage)base.Master; }
+            get { return (MasterPage)base.Master; }
         }
 
         protected void Page_Load(object sender, EventArgs e)

@@ -1,0 +1,3 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="WUCMenu.ascx.cs" Inherits="GALVATIX.Web.WUCMenu" %>
+<asp:SiteMapDataSource ID="WholeSiteMap" runat="server" ShowStartingNode="false" />
+<asp:Menu ID="Menu1" runat="server" DataSourceID="WholeSiteMap" Orientation="Horizontal" StaticDisplayLevels="1" />
