@@ -1,42 +1,42 @@
 -- Creates the SQLite database of GALVATIX: tables, views and seed rows (sqlite3 galvatix.db < GALVATIXModel.sql).
 
--- Tables (the entity sets of ReformasEntities).
+-- Tables (the entity sets of ReformasEntities). Text compares and sorts without case, as names are typed.
 
 CREATE TABLE Clientes (
     ClienteID integer PRIMARY KEY AUTOINCREMENT,
-    Denominacion nvarchar,
+    Denominacion nvarchar COLLATE NOCASE,
     Activo bit NOT NULL,
     PersonaFisica bit NOT NULL,
-    Direccion nvarchar,
-    Codigo_INE nvarchar,
-    Codigo_postal nvarchar,
-    TelefonoFijo nvarchar,
-    TelefonoMovil nvarchar,
-    CorreoElectronico nvarchar,
-    IBAN nvarchar,
-    Observaciones nvarchar,
+    Direccion nvarchar COLLATE NOCASE,
+    Codigo_INE nvarchar COLLATE NOCASE,
+    Codigo_postal nvarchar COLLATE NOCASE,
+    TelefonoFijo nvarchar COLLATE NOCASE,
+    TelefonoMovil nvarchar COLLATE NOCASE,
+    CorreoElectronico nvarchar COLLATE NOCASE,
+    IBAN nvarchar COLLATE NOCASE,
+    Observaciones nvarchar COLLATE NOCASE,
     DescuentoHabitual int NOT NULL,
-    NIF nvarchar,
+    NIF nvarchar COLLATE NOCASE,
     FOREIGN KEY (Codigo_INE) REFERENCES Municipios (Codigo_INE)
 );
 
 CREATE TABLE DatosPropios (
-    NIF nvarchar,
-    Responsable nvarchar,
-    Denominacion nvarchar,
-    Domicilio nvarchar,
-    Codigo_INE nvarchar,
-    Codigo_postal nvarchar,
-    AliasTelefonoUno nvarchar,
-    TelefonoUno nvarchar,
-    AliasTelefonoDos nvarchar,
-    TelefonoDos nvarchar,
-    AliasTelefonoTres nvarchar,
-    TelefonoTres nvarchar,
-    CorreoElectronico nvarchar,
-    Web nvarchar,
-    DomicilioEntidadBancaria nvarchar,
-    IBAN nvarchar,
+    NIF nvarchar COLLATE NOCASE,
+    Responsable nvarchar COLLATE NOCASE,
+    Denominacion nvarchar COLLATE NOCASE,
+    Domicilio nvarchar COLLATE NOCASE,
+    Codigo_INE nvarchar COLLATE NOCASE,
+    Codigo_postal nvarchar COLLATE NOCASE,
+    AliasTelefonoUno nvarchar COLLATE NOCASE,
+    TelefonoUno nvarchar COLLATE NOCASE,
+    AliasTelefonoDos nvarchar COLLATE NOCASE,
+    TelefonoDos nvarchar COLLATE NOCASE,
+    AliasTelefonoTres nvarchar COLLATE NOCASE,
+    TelefonoTres nvarchar COLLATE NOCASE,
+    CorreoElectronico nvarchar COLLATE NOCASE,
+    Web nvarchar COLLATE NOCASE,
+    DomicilioEntidadBancaria nvarchar COLLATE NOCASE,
+    IBAN nvarchar COLLATE NOCASE,
     MesesCambioContraseña int NOT NULL,
     IVA int NOT NULL,
     ID int NOT NULL PRIMARY KEY,
@@ -50,17 +50,18 @@ CREATE TABLE Facturas (
     AñoFiscal int NOT NULL,
     Numero int NOT NULL,
     PresupuestoID int,
-    Descripcion nvarchar,
+    Descripcion nvarchar COLLATE NOCASE,
     ImporteTotal decimal(18,2) NOT NULL,
     ImportePagado decimal(18,2) NOT NULL,
-    ObservacionesCliente nvarchar,
-    ObservacionesInternas nvarchar,
+    ObservacionesCliente nvarchar COLLATE NOCASE,
+    ObservacionesInternas nvarchar COLLATE NOCASE,
     Emitida bit NOT NULL,
     Importe decimal(18,2) NOT NULL,
     TipoIVA int NOT NULL,
     ImporteIva decimal(18,2) NOT NULL,
-    FOREIGN KEY (ClienteID) REFERENCES Clientes (ClienteID),
-    FOREIGN KEY (PresupuestoID) REFERENCES Presupuestos (PresupuestoID)
+    FOREIGN KEY (ClienteID) REFERENCES Clientes (ClienteID)
+    -- No foreign key on PresupuestoID: FacturaRepository.Insertar takes an int, so an invoice made
+    -- by hand carries PresupuestoID 0.
 );
 
 CREATE TABLE Gastos (
@@ -70,10 +71,10 @@ CREATE TABLE Gastos (
     ProveedorID int,
     AñoFiscal int,
     Numero int,
-    Descripcion nvarchar,
+    Descripcion nvarchar COLLATE NOCASE,
     Importe decimal(18,2) NOT NULL,
     RubricaGastoID int NOT NULL,
-    Observaciones nvarchar,
+    Observaciones nvarchar COLLATE NOCASE,
     FOREIGN KEY (ProveedorID) REFERENCES Proveedores (ProveedorID),
     FOREIGN KEY (RubricaGastoID) REFERENCES Rubricas (RubricaGastoID)
 );
@@ -82,7 +83,7 @@ CREATE TABLE LineasFactura (
     LineaID integer PRIMARY KEY AUTOINCREMENT,
     FacturaID int NOT NULL,
     Orden int NOT NULL,
-    Texto nvarchar,
+    Texto nvarchar COLLATE NOCASE,
     Importe decimal(18,2) NOT NULL,
     FOREIGN KEY (FacturaID) REFERENCES Facturas (FacturaID) ON DELETE CASCADE,
     UNIQUE (FacturaID, Orden)
@@ -96,17 +97,17 @@ CREATE TABLE LineasPresupuesto (
     Cantidad decimal(18,2) NOT NULL,
     Precio decimal(18,2) NOT NULL,
     Coste decimal(18,2) NOT NULL,
-    Texto nvarchar,
+    Texto nvarchar COLLATE NOCASE,
     FOREIGN KEY (PresupuestoID) REFERENCES Presupuestos (PresupuestoID) ON DELETE CASCADE,
     FOREIGN KEY (ProductoID) REFERENCES Productos (ProductoID),
     UNIQUE (PresupuestoID, Orden)
 );
 
 CREATE TABLE Municipios (
-    Codigo_INE nvarchar NOT NULL PRIMARY KEY,
-    MunicipioID nvarchar,
-    ProvinciaID nvarchar NOT NULL,
-    Nombre nvarchar,
+    Codigo_INE nvarchar COLLATE NOCASE NOT NULL PRIMARY KEY,
+    MunicipioID nvarchar COLLATE NOCASE,
+    ProvinciaID nvarchar COLLATE NOCASE NOT NULL,
+    Nombre nvarchar COLLATE NOCASE,
     FOREIGN KEY (ProvinciaID) REFERENCES Provincias (ProvinciaID)
 );
 
@@ -115,11 +116,11 @@ CREATE TABLE Presupuestos (
     ClienteID int NOT NULL,
     FechaCreacion datetime NOT NULL,
     ValidoHasta datetime NOT NULL,
-    Descripcion nvarchar,
+    Descripcion nvarchar COLLATE NOCASE,
     Aceptado bit NOT NULL,
     Facturado bit NOT NULL,
-    ObservacionesCliente nvarchar,
-    ObservacionesInternas nvarchar,
+    ObservacionesCliente nvarchar COLLATE NOCASE,
+    ObservacionesInternas nvarchar COLLATE NOCASE,
     DescuentoAplicado int NOT NULL,
     Importe decimal(18,2) NOT NULL,
     Beneficio decimal(18,2) NOT NULL,
@@ -128,13 +129,13 @@ CREATE TABLE Presupuestos (
 
 CREATE TABLE Productos (
     ProductoID integer PRIMARY KEY AUTOINCREMENT,
-    Nombre nvarchar,
-    DescripcionPresupuesto nvarchar,
+    Nombre nvarchar COLLATE NOCASE,
+    DescripcionPresupuesto nvarchar COLLATE NOCASE,
     TipoProductoID int NOT NULL,
     FacturacionID int NOT NULL,
     Precio decimal(18,2) NOT NULL,
     Activo bit NOT NULL,
-    Observaciones nvarchar,
+    Observaciones nvarchar COLLATE NOCASE,
     ProveedorID int,
     Coste decimal(18,2) NOT NULL,
     FOREIGN KEY (ProveedorID) REFERENCES Proveedores (ProveedorID),
@@ -144,48 +145,48 @@ CREATE TABLE Productos (
 
 CREATE TABLE Proveedores (
     ProveedorID integer PRIMARY KEY AUTOINCREMENT,
-    Denominacion nvarchar,
+    Denominacion nvarchar COLLATE NOCASE,
     Activo bit NOT NULL,
     PersonaFisica bit NOT NULL,
-    Direccion nvarchar,
-    Codigo_INE nvarchar,
-    Codigo_postal nvarchar,
-    TelefonoFijo nvarchar,
-    TelefonoMovil nvarchar,
-    CorreoElectronico nvarchar,
-    IBAN nvarchar,
-    Observaciones nvarchar,
-    PersonaDeContacto nvarchar,
-    NIF nvarchar,
+    Direccion nvarchar COLLATE NOCASE,
+    Codigo_INE nvarchar COLLATE NOCASE,
+    Codigo_postal nvarchar COLLATE NOCASE,
+    TelefonoFijo nvarchar COLLATE NOCASE,
+    TelefonoMovil nvarchar COLLATE NOCASE,
+    CorreoElectronico nvarchar COLLATE NOCASE,
+    IBAN nvarchar COLLATE NOCASE,
+    Observaciones nvarchar COLLATE NOCASE,
+    PersonaDeContacto nvarchar COLLATE NOCASE,
+    NIF nvarchar COLLATE NOCASE,
     FOREIGN KEY (Codigo_INE) REFERENCES Municipios (Codigo_INE)
 );
 
 CREATE TABLE Provincias (
-    ProvinciaID nvarchar NOT NULL PRIMARY KEY,
-    Descripcion nvarchar,
-    Matricula nvarchar
+    ProvinciaID nvarchar COLLATE NOCASE NOT NULL PRIMARY KEY,
+    Descripcion nvarchar COLLATE NOCASE,
+    Matricula nvarchar COLLATE NOCASE
 );
 
 CREATE TABLE Rubricas (
     RubricaGastoID integer PRIMARY KEY AUTOINCREMENT,
-    Descripcion nvarchar
+    Descripcion nvarchar COLLATE NOCASE
 );
 
 CREATE TABLE TiposFacturacion (
     TipoFacturacionID integer PRIMARY KEY AUTOINCREMENT,
-    Descripcion nvarchar
+    Descripcion nvarchar COLLATE NOCASE
 );
 
 CREATE TABLE TiposProducto (
     TipoProductoID integer PRIMARY KEY AUTOINCREMENT,
-    Descripcion nvarchar
+    Descripcion nvarchar COLLATE NOCASE
 );
 
 CREATE TABLE Usuarios (
     UsuarioID integer PRIMARY KEY AUTOINCREMENT,
-    Alias nvarchar NOT NULL UNIQUE,
-    Nombre nvarchar,
-    Clave nvarchar,
+    Alias nvarchar COLLATE NOCASE NOT NULL UNIQUE,
+    Nombre nvarchar COLLATE NOCASE,
+    Clave nvarchar COLLATE NOCASE,
     FechaCambioContraseña datetime NOT NULL,
     AccesosErroneos int NOT NULL,
     Administracion bit NOT NULL,
