@@ -369,7 +369,7 @@ namespace GALVATIX.DL
             registro.FechaEmision = FechaEmision;
             registro.AñoFiscal = AñoFiscal;
             registro.Numero = Numero;
-            registro.PresupuestoID = PresupuestoID == 0 ? (int?)null : PresupuestoID;
+            registro.PresupuestoID = PresupuestoID;
             registro.Descripcion = Descripcion.Trim();
             registro.ImporteTotal = ImporteTotal;
             registro.ImportePagado = ImportePagado;            
