@@ -25,12 +25,14 @@ namespace GALVATIX.Web
         private class VistaConFilasAfectadas : DataSourceView
         {
             private readonly ObjectDataSourceView interior;
+            private readonly ObjectDataSource origen;
             private int filasAfectadas;
 
-            public VistaConFilasAfectadas(IDataSource owner, ObjectDataSourceView interior)
+            public VistaConFilasAfectadas(ObjectDataSource owner, ObjectDataSourceView interior)
                 : base(owner, interior.Name)
             {
                 this.interior = interior;
+                origen = owner;
                 interior.DataSourceViewChanged += (sender, e) => OnDataSourceViewChanged(e);
             }
 
@@ -51,8 +53,19 @@ namespace GALVATIX.Web
                 filasAfectadas = e.AffectedRows;
             }
 
+            // Mono turns an empty string into null for a declared parameter (ConvertEmptyStringToNull)
+            // and then puts the bound "" back, which no DateTime? or int? parameter accepts; ASP.NET
+            // passes null. Handing null on for those values does what ASP.NET does.
+            private static void VaciosANulos(IDictionary values, ParameterCollection parametros)
+            {
+                foreach (Parameter p in parametros)
+                    if (p.ConvertEmptyStringToNull && values != null && values.Contains(p.Name) && "".Equals(values[p.Name]))
+                        values[p.Name] = null;
+            }
+
             protected override int ExecuteInsert(IDictionary values)
             {
+                VaciosANulos(values, origen.InsertParameters);
                 interior.Inserted += Anotar;
                 try { interior.Insert(values); }
                 finally { interior.Inserted -= Anotar; }
@@ -61,6 +74,7 @@ namespace GALVATIX.Web
 
             protected override int ExecuteUpdate(IDictionary keys, IDictionary values, IDictionary oldValues)
             {
+                VaciosANulos(values, origen.UpdateParameters);
                 interior.Updated += Anotar;
                 try { interior.Update(keys, values, oldValues); }
                 finally { interior.Updated -= Anotar; }
