@@ -1,4 +1,8 @@
+using System;
 using System.Collections;
+using System.Globalization;
+using System.Reflection;
+using System.Web.Compilation;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -51,8 +55,27 @@ namespace GALVATIX.Web
                 filasAfectadas = e.AffectedRows;
             }
 
+            // Mono hands the form's text as it is to a Nullable parameter (int? ProveedorID) and the
+            // call fails; ASP.NET converts it, "" to null. Convert it before Mono's view runs.
+            private void ConvertirNulables(string metodo, IDictionary values)
+            {
+                Type tipo = BuildManager.GetType(interior.TypeName, false);
+                if (tipo == null || values == null)
+                    return;
+                foreach (MethodInfo m in tipo.GetMethods())
+                    if (m.Name == metodo)
+                        foreach (ParameterInfo p in m.GetParameters())
+                        {
+                            Type subyacente = Nullable.GetUnderlyingType(p.ParameterType);
+                            string texto = values.Contains(p.Name) ? values[p.Name] as string : null;
+                            if (subyacente != null && texto != null)
+                                values[p.Name] = texto == "" ? null : Convert.ChangeType(texto, subyacente, CultureInfo.CurrentCulture);
+                        }
+            }
+
             protected override int ExecuteInsert(IDictionary values)
             {
+                ConvertirNulables(interior.InsertMethod, values);
                 interior.Inserted += Anotar;
                 try { interior.Insert(values); }
                 finally { interior.Inserted -= Anotar; }
@@ -61,6 +84,7 @@ namespace GALVATIX.Web
 
             protected override int ExecuteUpdate(IDictionary keys, IDictionary values, IDictionary oldValues)
             {
+                ConvertirNulables(interior.UpdateMethod, values);
                 interior.Updated += Anotar;
                 try { interior.Update(keys, values, oldValues); }
                 finally { interior.Updated -= Anotar; }
