@@ -1,4 +1,8 @@
+using System;
 using System.Collections;
+using System.Globalization;
+using System.Reflection;
+using System.Web.Compilation;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -25,14 +29,12 @@ namespace GALVATIX.Web
         private class VistaConFilasAfectadas : DataSourceView
         {
             private readonly ObjectDataSourceView interior;
-            private readonly ObjectDataSource origen;
             private int filasAfectadas;
 
-            public VistaConFilasAfectadas(ObjectDataSource owner, ObjectDataSourceView interior)
+            public VistaConFilasAfectadas(IDataSource owner, ObjectDataSourceView interior)
                 : base(owner, interior.Name)
             {
                 this.interior = interior;
-                origen = owner;
                 interior.DataSourceViewChanged += (sender, e) => OnDataSourceViewChanged(e);
             }
 
@@ -53,19 +55,27 @@ namespace GALVATIX.Web
                 filasAfectadas = e.AffectedRows;
             }
 
-            // Mono turns an empty string into null for a declared parameter (ConvertEmptyStringToNull)
-            // and then puts the bound "" back, which no DateTime? or int? parameter accepts; ASP.NET
-            // passes null. Handing null on for those values does what ASP.NET does.
-            private static void VaciosANulos(IDictionary values, ParameterCollection parametros)
+            // Mono hands the form's text as it is to a Nullable parameter (int? ProveedorID) and the
+            // call fails; ASP.NET converts it, "" to null. Convert it before Mono's view runs.
+            private void ConvertirNulables(string metodo, IDictionary values)
             {
-                foreach (Parameter p in parametros)
-                    if (p.ConvertEmptyStringToNull && values != null && values.Contains(p.Name) && "".Equals(values[p.Name]))
-                        values[p.Name] = null;
+                Type tipo = BuildManager.GetType(interior.TypeName, false);
+                if (tipo == null || values == null)
+                    return;
+                foreach (MethodInfo m in tipo.GetMethods())
+                    if (m.Name == metodo)
+                        foreach (ParameterInfo p in m.GetParameters())
+                        {
+                            Type subyacente = Nullable.GetUnderlyingType(p.ParameterType);
+                            string texto = values.Contains(p.Name) ? values[p.Name] as string : null;
+                            if (subyacente != null && texto != null)
+                                values[p.Name] = texto == "" ? null : Convert.ChangeType(texto, subyacente, CultureInfo.CurrentCulture);
+                        }
             }
 
             protected override int ExecuteInsert(IDictionary values)
             {
-                VaciosANulos(values, origen.InsertParameters);
+                ConvertirNulables(interior.InsertMethod, values);
                 interior.Inserted += Anotar;
                 try { interior.Insert(values); }
                 finally { interior.Inserted -= Anotar; }
@@ -74,7 +84,7 @@ namespace GALVATIX.Web
 
             protected override int ExecuteUpdate(IDictionary keys, IDictionary values, IDictionary oldValues)
             {
-                VaciosANulos(values, origen.UpdateParameters);
+                ConvertirNulables(interior.UpdateMethod, values);
                 interior.Updated += Anotar;
                 try { interior.Update(keys, values, oldValues); }
                 finally { interior.Updated -= Anotar; }
