@@ -1,0 +1,34 @@
+<%@ Page Title="GALVATIX - Informe de resultados" Language="C#" MasterPageFile="~/MasterPage.Master" AutoEventWireup="true" CodeBehind="InformeResultados.aspx.cs" Inherits="GALVATIX.Web.Reportes.InformeResultados" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolderMain" runat="server">
+    <table id="HeaderTable" runat="server">
+        <tr><td><h2>Informe de resultados</h2></td></tr>
+    </table>
+    <asp:ValidationSummary ID="ValidationSummaryMessage" runat="server" ForeColor="Red" />
+    <table id="SearchTable" runat="server">
+        <tr>
+            <td><asp:Label ID="lblFechaDesde" runat="server" Text="Fecha desde" /></td>
+            <td><asp:TextBox ID="FechaDesdeTextBox" runat="server" />
+                <asp:ImageButton ID="ImageButton_FechaDesdeTextBox" runat="server" ImageUrl="~/Imagenes/Calendario.png" CausesValidation="false" />
+                <ajaxToolkit:CalendarExtender ID="CalendarExtender_FechaDesdeTextBox" runat="server" TargetControlID="FechaDesdeTextBox" PopupButtonID="ImageButton_FechaDesdeTextBox" Format="dd/MM/yyyy" />
+                <asp:RequiredFieldValidator ID="RequiredFieldValidator_FechaDesdeTextBox" runat="server" ControlToValidate="FechaDesdeTextBox" ErrorMessage="La fecha desde es obligatoria" Text="*" ForeColor="Red" />
+                <asp:CompareValidator ID="CompareValidator_FechaCreacionTextBox" runat="server" ControlToValidate="FechaDesdeTextBox" Operator="DataTypeCheck" Type="Date" ErrorMessage="La fecha desde no es una fecha válida (dd/mm/aaaa)" Text="*" ForeColor="Red" /></td>
+        </tr>
+        <tr>
+            <td><asp:Label ID="lblFechaHasta" runat="server" Text="Fecha hasta" /></td>
+            <td><asp:TextBox ID="FechaHastaTextBox" runat="server" />
+                <asp:ImageButton ID="ImageButton_FechaHastaTextBox" runat="server" ImageUrl="~/Imagenes/Calendario.png" CausesValidation="false" />
+                <ajaxToolkit:CalendarExtender ID="CalendarExtender_FechaHastaTextBox" runat="server" TargetControlID="FechaHastaTextBox" PopupButtonID="ImageButton_FechaHastaTextBox" Format="dd/MM/yyyy" />
+                <asp:RequiredFieldValidator ID="RequiredFieldValidator_FechaHastaTextBox" runat="server" ControlToValidate="FechaHastaTextBox" ErrorMessage="La fecha hasta es obligatoria" Text="*" ForeColor="Red" />
+                <asp:CompareValidator ID="CompareValidator_FechaHastaTextBox" runat="server" ControlToValidate="FechaHastaTextBox" Operator="DataTypeCheck" Type="Date" ErrorMessage="La fecha hasta no es una fecha válida (dd/mm/aaaa)" Text="*" ForeColor="Red" />
+                <asp:CompareValidator ID="CompareValidator2_FechaHastaTextBox" runat="server" ControlToValidate="FechaHastaTextBox" ControlToCompare="FechaDesdeTextBox" Operator="GreaterThanEqual" Type="Date" ErrorMessage="La fecha hasta no puede ser anterior a la fecha desde" Text="*" ForeColor="Red" /></td>
+        </tr>
+        <tr><td colspan="2"><asp:Button ID="btnMostrar" runat="server" Text="Mostrar informe" OnClick="btnMostrar_Click" /></td></tr>
+    </table>
+    <rsweb:ReportViewer ID="ReportViewer1" runat="server" Visible="false" />
+    <asp:ObjectDataSource ID="odsResultados" runat="server" TypeName="GALVATIX.DL.ResultadoRepositorio" SelectMethod="GetResultadosParaImprimir">
+        <SelectParameters>
+            <asp:ControlParameter Name="desde" ControlID="FechaDesdeTextBox" PropertyName="Text" Type="DateTime" />
+            <asp:ControlParameter Name="hasta" ControlID="FechaHastaTextBox" PropertyName="Text" Type="DateTime" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
+</asp:Content>
