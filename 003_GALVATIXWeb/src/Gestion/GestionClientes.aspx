@@ -69,7 +69,7 @@
                         <tr><td>IBAN</td>
                             <td><asp:TextBox ID="IBANTextBox" runat="server" Text='<%# Bind("IBAN") %>' Width="300px" />
                                 <asp:CustomValidator ID="CustomValidator_IBANTextBox" runat="server" ControlToValidate="IBANTextBox" OnServerValidate="CustomValidator_IBANTextBox_ServerValidate" ErrorMessage="IBAN incorrecto" Text="*" ForeColor="Red" /></td></tr>
-                        <tr><td>Observaciones</td><td><asp:TextBox ID="ObservacionesTextBox" runat="server" Text='<%# Bind("Observaciones") %>' TextMode="MultiLine" Width="300px" /></td></tr>
+                        <tr><td>Observaciones</td><td><asp:TextBox ID="ObservacionesTextBox" runat="server" Text='<%# Bind("Observaciones") %>' Width="300px" /></td></tr>
                         <tr><td>Descuento habitual (%)</td>
                             <td><asp:TextBox ID="DescuentoHabitualTextBox" runat="server" Text='<%# Bind("DescuentoHabitual") %>' />
                                 <asp:RequiredFieldValidator ID="RequiredFieldValidator_DescuentoHabitualTextBox" runat="server" ControlToValidate="DescuentoHabitualTextBox" ErrorMessage="El descuento habitual es obligatorio" Text="*" ForeColor="Red" />
@@ -101,7 +101,7 @@
                         <tr><td>IBAN</td>
                             <td><asp:TextBox ID="IBANTextBox" runat="server" Text='<%# Bind("IBAN") %>' Width="300px" />
                                 <asp:CustomValidator ID="CustomValidator_IBANTextBox" runat="server" ControlToValidate="IBANTextBox" OnServerValidate="CustomValidator_IBANTextBox_ServerValidate" ErrorMessage="IBAN incorrecto" Text="*" ForeColor="Red" /></td></tr>
-                        <tr><td>Observaciones</td><td><asp:TextBox ID="ObservacionesTextBox" runat="server" Text='<%# Bind("Observaciones") %>' TextMode="MultiLine" Width="300px" /></td></tr>
+                        <tr><td>Observaciones</td><td><asp:TextBox ID="ObservacionesTextBox" runat="server" Text='<%# Bind("Observaciones") %>' Width="300px" /></td></tr>
                         <tr><td>Descuento habitual (%)</td>
                             <td><asp:TextBox ID="DescuentoHabitualTextBox" runat="server" Text='<%# Bind("DescuentoHabitual") %>' />
                                 <asp:RequiredFieldValidator ID="RequiredFieldValidator_DescuentoHabitualTextBox" runat="server" ControlToValidate="DescuentoHabitualTextBox" ErrorMessage="El descuento habitual es obligatorio" Text="*" ForeColor="Red" />

@@ -52,7 +52,7 @@
                             <td><asp:TextBox ID="NombreTextBox" runat="server" Text='<%# Bind("Nombre") %>' Width="300px" />
                                 <asp:RequiredFieldValidator ID="RequiredFieldValidator_NombreTextBox" runat="server" ControlToValidate="NombreTextBox" ErrorMessage="El nombre es obligatorio" Text="*" ForeColor="Red" /></td></tr>
                         <tr><td>Descripción para el presupuesto</td>
-                            <td><asp:TextBox ID="DescripcionPresupuestoTextBox" runat="server" Text='<%# Bind("DescripcionPresupuesto") %>' TextMode="MultiLine" Width="300px" />
+                            <td><asp:TextBox ID="DescripcionPresupuestoTextBox" runat="server" Text='<%# Bind("DescripcionPresupuesto") %>' Width="300px" />
                                 <asp:RequiredFieldValidator ID="RequiredFieldValidator_DescripcionPresupuestoTextBox" runat="server" ControlToValidate="DescripcionPresupuestoTextBox" ErrorMessage="La descripción para el presupuesto es obligatoria" Text="*" ForeColor="Red" /></td></tr>
                         <tr><td>Tipo de producto</td>
                             <td><asp:DropDownList ID="ddlTipoProductoID" runat="server" DataSourceID="odsTiposProducto" DataValueField="TipoProductoID" DataTextField="Descripcion" SelectedValue='<%# Bind("TipoProductoID") %>' /></td></tr>
@@ -75,7 +75,7 @@
                                 <asp:CustomValidator ID="CustomValidator_ddlProveedorID" runat="server" ControlToValidate="ddlProveedorID" OnServerValidate="CustomValidator_ddlProveedorID_ServerValidate" ErrorMessage="El proveedor solicitado no está activo" Text="*" ForeColor="Red" /></td></tr>
                         <tr id="trVerificacion" runat="server" visible="false">
                             <td></td><td style="color:Red">El proveedor no está activo: para usarlo, marque la casilla Activo del producto.</td></tr>
-                        <tr><td>Observaciones</td><td><asp:TextBox ID="ObservacionesTextBox" runat="server" Text='<%# Bind("Observaciones") %>' TextMode="MultiLine" Width="300px" /></td></tr>
+                        <tr><td>Observaciones</td><td><asp:TextBox ID="ObservacionesTextBox" runat="server" Text='<%# Bind("Observaciones") %>' Width="300px" /></td></tr>
                     </table>
                     <asp:Button ID="UpdateButton" runat="server" CommandName="Update" Text="Guardar" />
                     <asp:Button ID="UpdateCancelButton" runat="server" CommandName="Cancel" Text="Cancelar" CausesValidation="false" />
@@ -86,7 +86,7 @@
                             <td><asp:TextBox ID="NombreTextBox" runat="server" Text='<%# Bind("Nombre") %>' Width="300px" />
                                 <asp:RequiredFieldValidator ID="RequiredFieldValidator_NombreTextBox" runat="server" ControlToValidate="NombreTextBox" ErrorMessage="El nombre es obligatorio" Text="*" ForeColor="Red" /></td></tr>
                         <tr><td>Descripción para el presupuesto</td>
-                            <td><asp:TextBox ID="DescripcionPresupuestoTextBox" runat="server" Text='<%# Bind("DescripcionPresupuesto") %>' TextMode="MultiLine" Width="300px" />
+                            <td><asp:TextBox ID="DescripcionPresupuestoTextBox" runat="server" Text='<%# Bind("DescripcionPresupuesto") %>' Width="300px" />
                                 <asp:RequiredFieldValidator ID="RequiredFieldValidator_DescripcionPresupuestoTextBox" runat="server" ControlToValidate="DescripcionPresupuestoTextBox" ErrorMessage="La descripción para el presupuesto es obligatoria" Text="*" ForeColor="Red" /></td></tr>
                         <tr><td>Tipo de producto</td>
                             <td><asp:DropDownList ID="ddlTipoProductoID" runat="server" DataSourceID="odsTiposProducto" DataValueField="TipoProductoID" DataTextField="Descripcion" SelectedValue='<%# Bind("TipoProductoID") %>' /></td></tr>
@@ -109,7 +109,7 @@
                                 <asp:CustomValidator ID="CustomValidator_ddlProveedorID" runat="server" ControlToValidate="ddlProveedorID" OnServerValidate="CustomValidator_ddlProveedorID_ServerValidate" ErrorMessage="El proveedor solicitado no está activo" Text="*" ForeColor="Red" /></td></tr>
                         <tr id="trVerificacion" runat="server" visible="false">
                             <td></td><td style="color:Red">El proveedor no está activo: para usarlo, marque la casilla Activo del producto.</td></tr>
-                        <tr><td>Observaciones</td><td><asp:TextBox ID="ObservacionesTextBox" runat="server" Text='<%# Bind("Observaciones") %>' TextMode="MultiLine" Width="300px" /></td></tr>
+                        <tr><td>Observaciones</td><td><asp:TextBox ID="ObservacionesTextBox" runat="server" Text='<%# Bind("Observaciones") %>' Width="300px" /></td></tr>
                     </table>
                     <asp:Button ID="InsertButton" runat="server" CommandName="Insert" Text="Añadir" />
                     <asp:Button ID="InsertCancelButton" runat="server" CommandName="Cancel" Text="Cancelar" CausesValidation="false" />
