@@ -115,7 +115,10 @@ namespace GALVATIX.Tests.Web
         private Navegador Enviar(List<KeyValuePair<string, string>> campos)
         {
             string accion = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-            return Respuesta(cliente.PostAsync(new Uri(new Uri(Url), accion), new FormUrlEncodedContent(campos)).Result);
+            // FormUrlEncodedContent refuses values over 65519 characters, which a big view state passes.
+            string cuerpo = string.Join("&", campos.Select(c => WebUtility.UrlEncode(c.Key) + "=" + WebUtility.UrlEncode(c.Value)));
+            var contenido = new StringContent(cuerpo, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
+            return Respuesta(cliente.PostAsync(new Uri(new Uri(Url), accion), contenido).Result);
         }
 
         private Navegador Respuesta(HttpResponseMessage respuesta)
