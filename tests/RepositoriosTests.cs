@@ -16,52 +16,21 @@ namespace GALVATIX.Tests
             BaseDeDatos.Nueva();
         }
 
-        private static int NuevoCliente(string denominacion, string nif = "12345678Z", bool activo = true)
-        {
-            using (var r = new ClienteRepository())
-            {
-                r.Insertar(nif, denominacion, activo, false, "Calle Sol 1", "28079", "28001", null, null, null, null, null, 0);
-                return r.GetClientes(denominacion, null).Single().ClienteID;
-            }
-        }
-
-        private static int NuevoProducto(string nombre, decimal precio, decimal coste)
-        {
-            using (var r = new ProductoRepository())
-            {
-                r.Insertar(nombre, nombre, 1, 1, precio, true, null, null, coste);
-                return r.GetProductos(nombre, null).Single().ProductoID;
-            }
-        }
-
         private static int NuevoPresupuesto(string descripcion, int descuento)
         {
-            int cliente = NuevoCliente("Cliente de " + descripcion);
-            using (var r = new PresupuestoRepository())
-            {
-                r.Insertar(cliente, DateTime.Today, DateTime.Today.AddDays(15), descripcion, null, null, descuento);
-                return r.GetPresupuestos(descripcion, null).Single().PresupuestoID;
-            }
+            return Datos.NuevoPresupuesto(Datos.NuevoCliente("Cliente de " + descripcion), descripcion, descuento);
         }
 
         private static int NuevaFactura(string descripcion)
         {
-            int cliente = NuevoCliente("Cliente de " + descripcion);
-            using (var r = new FacturaRepository())
-            {
-                r.Insertar(cliente, DateTime.Today, 0, 0, 0, descripcion, 0, 0, null, null);
-                var factura = r.GetFacturas(descripcion, null).Single();
-                factura.TipoIVA = 21;
-                r.SaveChanges();
-                return factura.FacturaID;
-            }
+            return Datos.NuevaFactura(Datos.NuevoCliente("Cliente de " + descripcion), descripcion);
         }
 
         [Fact]
         public void Clientes_se_añaden_filtran_ordenan_modifican_y_borran()
         {
-            int zeta = NuevoCliente("Zeta Obras", "B12345674", activo: false);
-            int alfa = NuevoCliente("alfa Reformas", "12345678z");
+            int zeta = Datos.NuevoCliente("Zeta Obras", "B12345674", activo: false);
+            int alfa = Datos.NuevoCliente("alfa Reformas", "12345678z");
 
             using (var r = new ClienteRepository())
             {
@@ -110,8 +79,8 @@ namespace GALVATIX.Tests
         [Fact]
         public void Las_lineas_copian_precio_y_coste_y_el_presupuesto_aplica_el_descuento()
         {
-            int caro = NuevoProducto("Ventana", 500, 300);
-            int barato = NuevoProducto("Tirador", 100, 300);
+            int caro = Datos.NuevoProducto("Ventana", 500, 300);
+            int barato = Datos.NuevoProducto("Tirador", 100, 300);
             int presupuesto = NuevoPresupuesto("Cocina", 10);
 
             using (var r = new LineaPresupuestoRepository())
@@ -135,7 +104,7 @@ namespace GALVATIX.Tests
         [Fact]
         public void Reordenar_numera_las_lineas_de_diez_en_diez_en_su_orden()
         {
-            int producto = NuevoProducto("Azulejo", 10, 5);
+            int producto = Datos.NuevoProducto("Azulejo", 10, 5);
             int presupuesto = NuevoPresupuesto("Baño", 0);
             using (var r = new LineaPresupuestoRepository())
             {
@@ -156,7 +125,7 @@ namespace GALVATIX.Tests
         [Fact]
         public void GenerarFacturaDesdePresupuesto_lleva_el_importe_con_el_IVA_propio_y_marca_el_presupuesto()
         {
-            int producto = NuevoProducto("Puerta", 300, 100);
+            int producto = Datos.NuevoProducto("Puerta", 300, 100);
             int presupuesto = NuevoPresupuesto("Reforma", 10);
             new LineaPresupuestoRepository().Insertar(producto, 3, "Tres puertas", presupuesto);
 
@@ -244,7 +213,7 @@ namespace GALVATIX.Tests
         [Fact]
         public void Las_vistas_de_los_informes_traen_los_nombres_unidos()
         {
-            int producto = NuevoProducto("Plato de ducha", 200, 120);
+            int producto = Datos.NuevoProducto("Plato de ducha", 200, 120);
             int presupuesto = NuevoPresupuesto("Ducha", 0);
             new LineaPresupuestoRepository().Insertar(producto, 1, "Plato", presupuesto);
             new FacturaRepository().GenerarFacturaDesdePresupuesto(presupuesto);

@@ -7,16 +7,14 @@ namespace GALVATIX.Tests.Web
     /// <summary>GestionClientes, GestionTipoProducto, GestionTipoFacturacion and GestionProductos, over HTTP.</summary>
     public class ClientesYProductosTests
     {
+        public ClientesYProductosTests()
+        {
+            Sitio.UsarSuBaseDeDatos();
+        }
+
         private static Navegador ComoComercial()
         {
             return Sitio.ComoNuevoUsuario(Sitio.Unico("cp"), presupuesto: true, factura: true);
-        }
-
-        private static void CrearCliente(string nombre, string nif)
-        {
-            Sitio.UsarSuBaseDeDatos();
-            using (var repositorio = new ClienteRepository())
-                repositorio.Insertar(nif, nombre, true, false, "Calle Mayor 1", "28079", "28001", null, null, null, null, null, 0);
         }
 
         /// <summary>Filters the grid by filtro with btnFilter.</summary>
@@ -55,8 +53,8 @@ namespace GALVATIX.Tests.Web
         public void Los_clientes_se_ordenan_por_NIF()
         {
             string nombre = Sitio.Unico("Orden ");
-            CrearCliente(nombre + " 1", "B12345674");
-            CrearCliente(nombre + " 2", "12345678Z");
+            Datos.NuevoCliente(nombre + " 1", "B12345674");
+            Datos.NuevoCliente(nombre + " 2", "12345678Z");
             var navegador = Filtrar(ComoComercial().Abrir("Gestion/GestionClientes.aspx"), nombre);
             Assert.Equal(new[] { nombre + " 1", nombre + " 2" }, navegador.Filas("GridView1").Skip(1).Select(f => f[3]));
 
@@ -69,7 +67,7 @@ namespace GALVATIX.Tests.Web
         public void Se_modifica_un_cliente()
         {
             string nombre = Sitio.Unico("Modificable ");
-            CrearCliente(nombre, "12345678Z");
+            Datos.NuevoCliente(nombre, "12345678Z");
             var navegador = Filtrar(ComoComercial().Abrir("Gestion/GestionClientes.aspx"), nombre);
 
             navegador.Evento("GridView1", "Select$0");
@@ -87,7 +85,7 @@ namespace GALVATIX.Tests.Web
         public void Se_borra_un_cliente()
         {
             string nombre = Sitio.Unico("Borrable ");
-            CrearCliente(nombre, "12345678Z");
+            Datos.NuevoCliente(nombre, "12345678Z");
             var navegador = Filtrar(ComoComercial().Abrir("Gestion/GestionClientes.aspx"), nombre);
 
             navegador.Pulsar("GridView1$ctl02$ctl00");

@@ -8,34 +8,20 @@ namespace GALVATIX.Tests.Web
     /// <summary>Invoices, their lines, issuing and payments, over HTTP as a user with Factura.</summary>
     public class FacturasTests
     {
+        public FacturasTests()
+        {
+            Sitio.UsarSuBaseDeDatos();
+        }
+
         private static Navegador ComoFacturador()
         {
             return Sitio.ComoNuevoUsuario(Sitio.Unico("f"), factura: true);
         }
 
-        private static int CrearCliente(string denominacion, bool activo = true)
-        {
-            Sitio.UsarSuBaseDeDatos();
-            using (var repositorio = new ClienteRepository())
-            {
-                repositorio.Insertar("B00000000", denominacion, activo, false, null, null, null, null, null, null, null, null, 0);
-                return repositorio.GetClientes(denominacion, "clienteID").Single().ClienteID;
-            }
-        }
-
         /// <summary>An invoice not issued, at IVA 21, with the lines given.</summary>
         private static int CrearFactura(string descripcion, params decimal[] lineas)
         {
-            int clienteID = CrearCliente(Sitio.Unico("Cliente "));
-            int facturaID;
-            using (var repositorio = new FacturaRepository())
-            {
-                repositorio.Insertar(clienteID, DateTime.Today, 0, 0, 0, descripcion, 0, 0, null, null);
-                Factura factura = repositorio.GetFacturas(descripcion, "facturaID").Single();
-                factura.TipoIVA = 21;
-                repositorio.SaveChanges();
-                facturaID = factura.FacturaID;
-            }
+            int facturaID = Datos.NuevaFactura(Datos.NuevoCliente(Sitio.Unico("Cliente ")), descripcion);
             for (int i = 0; i < lineas.Length; i++)
                 using (var repositorio = new LineaFacturaRepository())
                     repositorio.Insertar(facturaID, "Línea " + (i + 1), lineas[i]);
@@ -57,7 +43,7 @@ namespace GALVATIX.Tests.Web
         public void Se_añade_una_factura_para_un_cliente()
         {
             string cliente = Sitio.Unico("Cliente ");
-            CrearCliente(cliente);
+            Datos.NuevoCliente(cliente);
             string descripcion = Sitio.Unico("Factura ");
             var navegador = ComoFacturador().Abrir("Gestion/GestionFacturas.aspx").Pulsar("btnAñadirRegistro");
             Assert.Equal(DateTime.Today.ToString("dd/MM/yyyy"), navegador.Valor("FechaEmisionTextBox"));
@@ -88,7 +74,7 @@ namespace GALVATIX.Tests.Web
         public void Un_cliente_inactivo_se_usa_solo_marcando_la_verificacion()
         {
             string cliente = Sitio.Unico("Inactivo ");
-            string clienteID = CrearCliente(cliente, activo: false).ToString();
+            string clienteID = Datos.NuevoCliente(cliente, activo: false).ToString();
             string descripcion = Sitio.Unico("Factura ");
             var navegador = ComoFacturador().Abrir("Gestion/GestionFacturas.aspx").Pulsar("btnAñadirRegistro")
                 .Pulsar("InsertButton", "ddlClienteID", clienteID, "DescripcionTextBox", descripcion);
@@ -111,7 +97,7 @@ namespace GALVATIX.Tests.Web
             string descripcion = Sitio.Unico("Factura ");
             int facturaID = CrearFactura(descripcion);
             string otroCliente = Sitio.Unico("Cliente ");
-            int otroClienteID = CrearCliente(otroCliente);
+            int otroClienteID = Datos.NuevoCliente(otroCliente);
             var navegador = AbrirFiltrada(ComoFacturador(), "Gestion/GestionFacturas.aspx", descripcion).Pulsar("GridView1$ctl02$ctl02");
 
             navegador.Pulsar("UpdateButton", "ddlClienteID", otroClienteID.ToString(), "FechaEmisionTextBox", "15/01/2025",

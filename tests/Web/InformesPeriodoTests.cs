@@ -13,43 +13,21 @@ namespace GALVATIX.Tests.Web
     /// </summary>
     public class InformesPeriodoTests
     {
+        public InformesPeriodoTests()
+        {
+            Sitio.UsarSuBaseDeDatos();
+        }
+
         private static string Fecha(DateTime dia)
         {
             return dia.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
         }
 
-        private static int NuevoCliente(string nombre)
-        {
-            Sitio.UsarSuBaseDeDatos();
-            using (var repositorio = new ClienteRepository())
-                repositorio.Insertar("12345678Z", nombre, true, true, "Calle Falsa 1", "28079", "28001", null, null, null, null, null, 0);
-            using (var repositorio = new ClienteRepository())
-                return repositorio.GetClientes(nombre, "").First().ClienteID;
-        }
-
-        /// <summary>A quote of a new client with one line per text, all of a new product.</summary>
+        /// <summary>A quote with one line per text, all of a new product.</summary>
         private static int NuevoPresupuesto(int clienteID, string descripcion, params string[] lineas)
         {
-            Sitio.UsarSuBaseDeDatos();
-            string tipo = Sitio.Unico("tipo");
-            using (var repositorio = new TipoProductoRepository())
-                repositorio.Insertar(tipo);
-            using (var repositorio = new TipoFacturacionRepository())
-                repositorio.Insertar(tipo);
-            int tipoProductoID, tipoFacturacionID, productoID, presupuestoID;
-            using (var repositorio = new TipoProductoRepository())
-                tipoProductoID = repositorio.GetTiposProducto(tipo, "").First().TipoProductoID;
-            using (var repositorio = new TipoFacturacionRepository())
-                tipoFacturacionID = repositorio.GetTiposFacturacion(tipo, "").First().TipoFacturacionID;
-            using (var repositorio = new ProductoRepository())
-                repositorio.Insertar(tipo, "Producto " + tipo, tipoProductoID, tipoFacturacionID, 50m, true, null, null, 30m);
-            using (var repositorio = new ProductoRepository())
-                productoID = repositorio.GetProductos(tipo, "").First().ProductoID;
-
-            using (var repositorio = new PresupuestoRepository())
-                repositorio.Insertar(clienteID, DateTime.Today, DateTime.Today.AddMonths(1), descripcion, "Observaciones " + descripcion, null, 0);
-            using (var repositorio = new PresupuestoRepository())
-                presupuestoID = repositorio.GetPresupuestos(descripcion, "").First().PresupuestoID;
+            int productoID = Datos.NuevoProducto(Sitio.Unico("Producto "), 50m, 30m);
+            int presupuestoID = Datos.NuevoPresupuesto(clienteID, descripcion, 0, "Observaciones " + descripcion);
             foreach (string texto in lineas)
                 using (var repositorio = new LineaPresupuestoRepository())
                     repositorio.Insertar(productoID, 2m, texto, presupuestoID);
@@ -59,13 +37,9 @@ namespace GALVATIX.Tests.Web
         /// <summary>An invoice of a new client and quote, with a line per text, issued today.</summary>
         private static int NuevaFacturaEmitida(string cliente, string descripcion, params string[] lineas)
         {
-            int clienteID = NuevoCliente(cliente);
+            int clienteID = Datos.NuevoCliente(cliente);
             int presupuestoID = NuevoPresupuesto(clienteID, "Presupuesto de " + descripcion);
-            int facturaID;
-            using (var repositorio = new FacturaRepository())
-                repositorio.Insertar(clienteID, DateTime.Today, 0, 0, presupuestoID, descripcion, 0m, 0m, null, null);
-            using (var repositorio = new FacturaRepository())
-                facturaID = repositorio.GetFacturas(descripcion, "").First().FacturaID;
+            int facturaID = Datos.NuevaFactura(clienteID, descripcion, presupuestoID);
             foreach (string texto in lineas)
                 using (var repositorio = new LineaFacturaRepository())
                     repositorio.Insertar(facturaID, texto, 100m);
@@ -76,7 +50,6 @@ namespace GALVATIX.Tests.Web
 
         private static void NuevoGasto(DateTime recepcion, string descripcion)
         {
-            Sitio.UsarSuBaseDeDatos();
             string rubrica = Sitio.Unico("Rubrica");
             using (var repositorio = new RubricaRepository())
                 repositorio.Insertar(rubrica);
@@ -135,7 +108,7 @@ namespace GALVATIX.Tests.Web
         public void El_informe_de_presupuestos_muestra_sus_presupuestos_con_sus_lineas()
         {
             string descripcion = Sitio.Unico("PresInf");
-            NuevoPresupuesto(NuevoCliente(Sitio.Unico("ClientePres")), descripcion, "Alicatado " + descripcion);
+            NuevoPresupuesto(Datos.NuevoCliente(Sitio.Unico("ClientePres")), descripcion, "Alicatado " + descripcion);
 
             var navegador = Sitio.ComoNuevoUsuario(Sitio.Unico("p"), presupuesto: true).Abrir("Reportes/InformePresupuestos.aspx");
             navegador.Pulsar("btnMostrar", "ObservacionesCheckBox", "on");
@@ -177,7 +150,6 @@ namespace GALVATIX.Tests.Web
 
         private static string Empresa()
         {
-            Sitio.UsarSuBaseDeDatos();
             using (var repositorio = new DatoPropioRepository())
                 return repositorio.ObtenerUnico().Denominacion;
         }
@@ -187,7 +159,7 @@ namespace GALVATIX.Tests.Web
         {
             string cliente = Sitio.Unico("ClienteImp");
             string descripcion = Sitio.Unico("PresImp");
-            NuevoPresupuesto(NuevoCliente(cliente), descripcion, "Solado " + descripcion, "Fontaneria " + descripcion);
+            NuevoPresupuesto(Datos.NuevoCliente(cliente), descripcion, "Solado " + descripcion, "Fontaneria " + descripcion);
 
             var navegador = Sitio.ComoNuevoUsuario(Sitio.Unico("p"), presupuesto: true).Abrir("Reportes/PresupuestoParaElCliente.aspx");
             navegador.Pulsar("btnFilter", "txtFilter", descripcion);

@@ -12,6 +12,11 @@ namespace GALVATIX.Tests.Web
     /// </summary>
     public class PresupuestosTests
     {
+        public PresupuestosTests()
+        {
+            Sitio.UsarSuBaseDeDatos();
+        }
+
         private static Navegador Usuario()
         {
             return Sitio.ComoNuevoUsuario(Sitio.Unico("pr"), presupuesto: true, factura: true);
@@ -19,33 +24,19 @@ namespace GALVATIX.Tests.Web
 
         private static Cliente NuevoCliente()
         {
-            Sitio.UsarSuBaseDeDatos();
-            string nombre = Sitio.Unico("Cliente ");
             using (var r = new ClienteRepository())
-            {
-                r.Insertar("B12345674", nombre, true, false, null, null, null, null, null, null, null, null, 0);
-                return r.GetClientes(nombre, "clienteID").Single();
-            }
+                return r.ObtenerPorID(Datos.NuevoCliente(Sitio.Unico("Cliente "), "B12345674"));
         }
 
         private static int NuevoProducto(decimal precio, decimal coste)
         {
-            Sitio.UsarSuBaseDeDatos();
-            string nombre = Sitio.Unico("Producto ");
-            using (var r = new ProductoRepository())
-            {
-                r.Insertar(nombre, nombre, 1, 1, precio, true, null, null, coste);
-                return r.GetProductos(nombre, "productoID").Single().ProductoID;
-            }
+            return Datos.NuevoProducto(Sitio.Unico("Producto "), precio, coste);
         }
 
         /// <summary>A quote with one line per (product, quantity) given; returns its ID.</summary>
         private static int NuevoPresupuesto(string descripcion, int descuento, params object[] lineas)
         {
-            int clienteID = NuevoCliente().ClienteID;
-            using (var r = new PresupuestoRepository())
-                r.Insertar(clienteID, DateTime.Today, DateTime.Today.AddDays(15), descripcion, null, null, descuento);
-            int id = Presupuesto(descripcion).PresupuestoID;
+            int id = Datos.NuevoPresupuesto(NuevoCliente().ClienteID, descripcion, descuento);
             for (int i = 0; i < lineas.Length; i += 2)
                 using (var r = new LineaPresupuestoRepository())
                     r.Insertar((int)lineas[i], (decimal)lineas[i + 1], "Línea " + i, id);
@@ -54,7 +45,6 @@ namespace GALVATIX.Tests.Web
 
         private static Presupuesto Presupuesto(string descripcion)
         {
-            Sitio.UsarSuBaseDeDatos();
             using (var r = new PresupuestoRepository())
                 return r.GetPresupuestos(descripcion, "").SingleOrDefault();
         }
