@@ -41,16 +41,13 @@ namespace GALVATIX.Tests
             }
         }
 
-        /// <summary>An invoice not issued, at IVA 21, dated today.</summary>
+        /// <summary>An invoice not issued, dated today, at the firm's IVA.</summary>
         public static int NuevaFactura(int clienteID, string descripcion, int presupuestoID = 0)
         {
             using (var r = new FacturaRepository())
             {
                 r.Insertar(clienteID, DateTime.Today, 0, 0, presupuestoID, descripcion, 0, 0, null, null);
-                Factura factura = r.GetFacturas(descripcion, "facturaID").Single(f => f.Descripcion == descripcion.Trim());
-                factura.TipoIVA = 21;
-                r.SaveChanges();
-                return factura.FacturaID;
+                return r.GetFacturas(descripcion, "facturaID").Single(f => f.Descripcion == descripcion.Trim()).FacturaID;
             }
         }
     }

@@ -358,8 +358,8 @@ namespace GALVATIX.DL
         }
 
         /// <summary>
-        /// Returns the number of rows saved. Descripcion must not be null. Emitida, Importe,
-        /// TipoIVA and ImporteIva are not set here.
+        /// Returns the number of rows saved. Descripcion must not be null. Emitida, Importe and
+        /// ImporteIva are not set here; TipoIVA is copied from the company data.
         /// </summary>
         public int Insertar(int ClienteID, DateTime FechaEmision, int AñoFiscal, int Numero, int PresupuestoID, string Descripcion, decimal ImporteTotal, decimal ImportePagado, string ObservacionesCliente, string ObservacionesInternas)
         {
@@ -373,6 +373,7 @@ namespace GALVATIX.DL
             registro.Descripcion = Descripcion.Trim();
             registro.ImporteTotal = ImporteTotal;
             registro.ImportePagado = ImportePagado;            
+            registro.TipoIVA = new DatoPropioRepository().ObtenerUnico().IVA;
             registro.ObservacionesCliente = ObservacionesCliente;
             registro.ObservacionesInternas = ObservacionesInternas;
 

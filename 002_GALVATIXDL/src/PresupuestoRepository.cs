@@ -743,13 +743,16 @@ namespace GALVATIX.DL
 
                 c.ObservacionesInternas = ObservacionesInternas;
 
-                // Changing the discount does not update Importe or Beneficio. They stay stale
-                // until Recalcular is called.
+                // A new discount reaches Importe and Beneficio through Recalcular after the save.
                 c.DescuentoAplicado = DescuentoAplicado;
 
 
 
-                return SaveChanges();
+                int registros = SaveChanges();
+
+                Recalcular(PresupuestoID);
+
+                return registros;
 
             }
 

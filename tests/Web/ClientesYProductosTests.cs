@@ -153,7 +153,7 @@ namespace GALVATIX.Tests.Web
         }
 
         [Fact]
-        public void Un_proveedor_inactivo_se_rechaza_para_un_producto_inactivo_y_se_modifica_sin_proveedor()
+        public void Un_proveedor_inactivo_se_usa_solo_marcando_la_verificacion_y_se_modifica_sin_proveedor()
         {
             string proveedor = Sitio.Unico("Proveedor "), producto = Sitio.Unico("Producto ");
             Sitio.UsarSuBaseDeDatos();
@@ -164,11 +164,11 @@ namespace GALVATIX.Tests.Web
 
             navegador.Pulsar("InsertButton", "NombreTextBox", producto, "DescripcionPresupuestoTextBox", "Alquiler",
                 "ddlTipoProductoID", "3", "ddlFacturacionID", "6", "PrecioTextBox", "90", "CosteTextBox", "60",
-                "ActivoCheckBox", null, "ddlProveedorID", navegador.ValorDeOpcion("ddlProveedorID", proveedor));
+                "ddlProveedorID", navegador.ValorDeOpcion("ddlProveedorID", proveedor));
 
             Assert.Contains("El proveedor solicitado no está activo", navegador.Texto);
-            Assert.Contains("trVerificacion", navegador.Html);
-            navegador.Pulsar("InsertButton", "ActivoCheckBox", "on");
+            Assert.Contains("VerificacionCheckBox", navegador.Html);
+            navegador.Pulsar("InsertButton", "VerificacionCheckBox", "on");
             Assert.Contains("Registro añadido correctamente", navegador.Texto);
             Assert.Equal(proveedor, Filtrar(navegador, producto).Filas("GridView1")[1][9]);
 

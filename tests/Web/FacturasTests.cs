@@ -18,7 +18,7 @@ namespace GALVATIX.Tests.Web
             return Sitio.ComoNuevoUsuario(Sitio.Unico("f"), factura: true);
         }
 
-        /// <summary>An invoice not issued, at IVA 21, with the lines given.</summary>
+        /// <summary>An invoice not issued, at the firm's IVA (21), with the lines given.</summary>
         private static int CrearFactura(string descripcion, params decimal[] lineas)
         {
             int facturaID = Datos.NuevaFactura(Datos.NuevoCliente(Sitio.Unico("Cliente ")), descripcion);
@@ -55,7 +55,11 @@ namespace GALVATIX.Tests.Web
             var fila = navegador.Pulsar("btnFilter", "txtFilter", descripcion).Filas("GridView1")[1];
             Assert.Equal(new[] { cliente, DateTime.Today.ToString("dd/MM/yyyy"), "0", "0", descripcion, "No", "0,00", "0,00" }, fila.Skip(2));
             using (var repositorio = new FacturaRepository())
-                Assert.Equal("Pago a 30 días", repositorio.GetFacturas(descripcion, null).Single().ObservacionesCliente);
+            {
+                Factura factura = repositorio.GetFacturas(descripcion, null).Single();
+                Assert.Equal("Pago a 30 días", factura.ObservacionesCliente);
+                Assert.Equal(21, factura.TipoIVA);
+            }
         }
 
         [Fact]

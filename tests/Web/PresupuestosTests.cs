@@ -83,21 +83,24 @@ namespace GALVATIX.Tests.Web
         }
 
         [Fact]
-        public void Modificar_un_presupuesto_guarda_la_descripcion_las_fechas_y_el_descuento()
+        public void Modificar_un_presupuesto_guarda_la_descripcion_las_fechas_y_el_descuento_que_llega_al_importe()
         {
             string descripcion = Sitio.Unico("Cocina ");
-            NuevoPresupuesto(descripcion, 0);
+            NuevoPresupuesto(descripcion, 5, NuevoProducto(60, 40), 1m);
+            Assert.Equal(57m, Presupuesto(descripcion).Importe);
             var navegador = Usuario().Abrir("Gestion/GestionPresupuestos.aspx").Pulsar("btnFilter", "txtFilter", descripcion);
 
             navegador.Pulsar("GridView1$ctl02$ctl02");
             Assert.Equal(descripcion, navegador.Valor("DescripcionTextBox"));
             navegador.Pulsar("UpdateButton", "DescripcionTextBox", descripcion + " y salón", "ValidoHastaTextBox", "31/12/2030",
-                "DescuentoAplicadoTextBox", "5");
+                "DescuentoAplicadoTextBox", "10");
 
             Assert.Contains("Registro modificado", navegador.Texto);
             Presupuesto p = Presupuesto(descripcion + " y salón");
             Assert.Equal(new DateTime(2030, 12, 31), p.ValidoHasta);
-            Assert.Equal(5, p.DescuentoAplicado);
+            Assert.Equal(10, p.DescuentoAplicado);
+            Assert.Equal(54m, p.Importe);
+            Assert.Equal(14m, p.Beneficio);
         }
 
         [Fact]

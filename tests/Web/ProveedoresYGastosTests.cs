@@ -74,7 +74,7 @@ namespace GALVATIX.Tests.Web
         }
 
         [Fact]
-        public void Un_proveedor_con_codigo_postal_de_otra_provincia_se_rechaza()
+        public void Un_proveedor_con_codigo_postal_de_otra_provincia_o_de_un_caracter_se_rechaza()
         {
             string nombre = Sitio.Unico("Proveedor ");
             var navegador = ComoUsuarioDeGastos().Abrir("Gestion/GestionProveedores.aspx").Pulsar("btnAñadirRegistro");
@@ -82,6 +82,8 @@ namespace GALVATIX.Tests.Web
             navegador.Pulsar("InsertButton", "NIFTextBox", "B12345674", "DenominacionTextBox", nombre,
                 "ddlCodigo_INE", "28079", "Codigo_postalTextBox", "08013");
 
+            Assert.Contains("El código postal no es de la provincia del municipio", navegador.Texto);
+            navegador.Pulsar("InsertButton", "Codigo_postalTextBox", "2");
             Assert.Contains("El código postal no es de la provincia del municipio", navegador.Texto);
             using (var repositorio = new ProveedorRepository())
                 Assert.Empty(repositorio.GetProveedores(nombre, null));

@@ -73,8 +73,8 @@
                                     <asp:ListItem Value="" Text="(sin proveedor)" />
                                 </asp:DropDownList>
                                 <asp:CustomValidator ID="CustomValidator_ddlProveedorID" runat="server" ControlToValidate="ddlProveedorID" OnServerValidate="CustomValidator_ddlProveedorID_ServerValidate" ErrorMessage="El proveedor solicitado no está activo" Text="*" ForeColor="Red" /></td></tr>
-                        <tr id="trVerificacion" runat="server" visible="false">
-                            <td></td><td style="color:Red">El proveedor no está activo: para usarlo, marque la casilla Activo del producto.</td></tr>
+                        <tr id="trVerificacion" runat="server" visible="false"><td>Verificación</td>
+                            <td><asp:CheckBox ID="VerificacionCheckBox" runat="server" Text="Usar el proveedor aunque no esté activo" /></td></tr>
                         <tr><td>Observaciones</td><td><asp:TextBox ID="ObservacionesTextBox" runat="server" Text='<%# Bind("Observaciones") %>' Width="300px" /></td></tr>
                     </table>
                     <asp:Button ID="UpdateButton" runat="server" CommandName="Update" Text="Guardar" />
@@ -107,8 +107,8 @@
                                     <asp:ListItem Value="" Text="(sin proveedor)" />
                                 </asp:DropDownList>
                                 <asp:CustomValidator ID="CustomValidator_ddlProveedorID" runat="server" ControlToValidate="ddlProveedorID" OnServerValidate="CustomValidator_ddlProveedorID_ServerValidate" ErrorMessage="El proveedor solicitado no está activo" Text="*" ForeColor="Red" /></td></tr>
-                        <tr id="trVerificacion" runat="server" visible="false">
-                            <td></td><td style="color:Red">El proveedor no está activo: para usarlo, marque la casilla Activo del producto.</td></tr>
+                        <tr id="trVerificacion" runat="server" visible="false"><td>Verificación</td>
+                            <td><asp:CheckBox ID="VerificacionCheckBox" runat="server" Text="Usar el proveedor aunque no esté activo" /></td></tr>
                         <tr><td>Observaciones</td><td><asp:TextBox ID="ObservacionesTextBox" runat="server" Text='<%# Bind("Observaciones") %>' Width="300px" /></td></tr>
                     </table>
                     <asp:Button ID="InsertButton" runat="server" CommandName="Insert" Text="Añadir" />

@@ -284,10 +284,10 @@ namespace GALVATIX.Web.Gestion
         {
             args.IsValid = true;
             string proveedorID = ((DropDownList)FormView1.FindControl("ddlProveedorID")).SelectedValue;
-            bool activo = ((CheckBox)FormView1.FindControl("ActivoCheckBox")).Checked;
-            // The product's own active box serves as the bypass. Only an inactive product with an
-            // inactive supplier is rejected, and only then is the verification row revealed.
-            if (proveedorID == "" || activo) return;
+            bool verificacion = ((CheckBox)FormView1.FindControl("VerificacionCheckBox")).Checked;
+            // A ticked verification box skips the check. An inactive supplier is rejected, and only
+            // then is the verification row revealed.
+            if (proveedorID == "" || verificacion) return;
 
             // The ID comes from the list's value, so a non-numeric value throws. The lookup result
             // is used without a null check.

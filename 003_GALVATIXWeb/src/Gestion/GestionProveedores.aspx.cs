@@ -242,9 +242,8 @@ namespace GALVATIX.Web.Gestion {
             TextBox tbx = (TextBox)FormView1.Row.FindControl(((CustomValidator)source).ControlToValidate);
             GALVATIX.DL.Municipio municipio = new GALVATIX.DL.MunicipioRepository().ObtenerPorID(ddl.SelectedValue);
             // The postal code's first two characters must equal the selected municipality's
-            // ProvinciaID; a code shorter than two characters makes Substring throw instead of
-            // failing validation.
-            if (municipio.ProvinciaID != tbx.Text.Substring(0, 2)) {
+            // ProvinciaID; a code shorter than two characters fails validation.
+            if (tbx.Text.Length < 2 || municipio.ProvinciaID != tbx.Text.Substring(0, 2)) {
                 args.IsValid = false;
             } else {
                 args.IsValid = true;
