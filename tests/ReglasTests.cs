@@ -34,6 +34,9 @@ namespace GALVATIX.Tests
 
             Assert.False(Cuenta.CompruebaIBAN("ES9121000418460200051332", out mensaje));
             Assert.StartsWith("El CCC incluido en el IBAN no es correcto", mensaje);
+
+            Assert.False(Cuenta.CompruebaIBAN("ES912100041845020005.332", out mensaje));
+            Assert.Equal("El IBAN no está formada exclusivamente por números a partir de la 3 posición", mensaje);
         }
 
         [Fact]
@@ -47,6 +50,7 @@ namespace GALVATIX.Tests
         [InlineData("12345678Z", "DNI")]
         [InlineData("B12345674", "CIF")]
         [InlineData("X1234567L", "NIE")]
+        [InlineData("T12AB5678", "NIE")]
         public void VatNumber_acepta_NIF_CIF_y_NIE_validos(string numero, string tipo)
         {
             var nif = new VatNumber { IDVatNumber = numero };

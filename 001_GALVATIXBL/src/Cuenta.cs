@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace GALVATIX.BL
@@ -26,9 +27,8 @@ namespace GALVATIX.BL
             // 20 characters CalculaCCC(string) expects; the two zeros are placeholders for the
             // digits computed there.
             string strCCC = entidad.Trim().PadLeft(4, '0') + sucursal.Trim().PadLeft(4, '0') + "00" + cuenta.Trim().PadLeft(10, '0');
-            // double.TryParse also accepts signs, spaces and decimal points, so this only roughly
-            // checks for digits.
-            if (!double.TryParse(strCCC, out i))
+            // NumberStyles.None takes digits only: no signs, spaces or decimal points.
+            if (!double.TryParse(strCCC, NumberStyles.None, CultureInfo.InvariantCulture, out i))
                 throw new Exception("Alguno de los parametros no está compuesto solo por números");
             return BL.Cuenta.CalculaCCC(strCCC);
         }
@@ -43,7 +43,7 @@ namespace GALVATIX.BL
             CCC = CCC.Trim();
             int iResDigCon1, iResDigCon2;
             double i;
-            if (!double.TryParse(CCC, out i))
+            if (!double.TryParse(CCC, NumberStyles.None, CultureInfo.InvariantCulture, out i))
                 throw new Exception("La cuenta no está formada exclusivamente por números");
             if(CCC.Trim().Length!=20)
                 throw new Exception("La longuitud de la cuenta no es correcta (debe ser 20)");
@@ -133,16 +133,14 @@ namespace GALVATIX.BL
         public static string CalculaIBAN(string IBAN) 
         {
             IBAN = IBAN.Trim().ToUpper();
-            // The pattern needs just one word character among the first two, so digits or one
-            // letter also pass.
-            if (!Regex.IsMatch(IBAN.Substring(0, 2), @"\w"))
+            if (!Regex.IsMatch(IBAN.Substring(0, 2), @"^[A-Z]{2}$"))
                 throw new Exception("El IBAN no comienza por 2 letras");
 
             long Pais;
             double i;
             if (IBAN.Substring(0, 2).Equals("ES"))
             {
-                if (!double.TryParse(IBAN.Substring(2), out i))
+                if (!double.TryParse(IBAN.Substring(2), NumberStyles.None, CultureInfo.InvariantCulture, out i))
                     throw new Exception("El IBAN no está formada exclusivamente por números a partir de la 3 posición");
                 if (IBAN.Length != 24)
                     throw new Exception("La longuitud del IBAN español no es correcta (debe ser 24)");
@@ -184,7 +182,7 @@ namespace GALVATIX.BL
         public static string CalculaIBANSinExcepcion(string IBAN, out string mensaje)
         {
             IBAN = IBAN.Trim().ToUpper();
-            if (!Regex.IsMatch(IBAN.Substring(0, 2), @"\w"))
+            if (!Regex.IsMatch(IBAN.Substring(0, 2), @"^[A-Z]{2}$"))
             {
                 mensaje = "El IBAN no comienza por 2 letras";
                 return string.Empty;
@@ -194,7 +192,7 @@ namespace GALVATIX.BL
             string sCCC;
             if (IBAN.Substring(0, 2).Equals("ES"))
             {
-                if (!double.TryParse(IBAN.Substring(2), out i))
+                if (!double.TryParse(IBAN.Substring(2), NumberStyles.None, CultureInfo.InvariantCulture, out i))
                 {
                     mensaje = "El IBAN no está formada exclusivamente por números a partir de la 3 posición";
                     return string.Empty;

@@ -114,6 +114,10 @@ namespace GALVATIX.BL
                             eventID);
             }
             catch { }
+            finally
+            {
+                log.Dispose();
+            }
         }
 
         /// <summary>

@@ -119,14 +119,15 @@ namespace GALVATIX.BL
             int alpha = 0;
             // Sum used by the CIF check: digits at even positions 2, 4 and 6 count once, odd
             // positions 1, 3, 5, 7 are doubled with the digits of the product added; e.g. 7
-            // doubled gives 14, counted as 1 + 4 = 5.
-            alpha = System.Convert.ToInt32(arrayIDVatNumber[2].ToString());
-            alpha += System.Convert.ToInt32(arrayIDVatNumber[4].ToString());
-            alpha += System.Convert.ToInt32(arrayIDVatNumber[6].ToString());
-            alpha += ((System.Convert.ToInt32(arrayIDVatNumber[1].ToString()) * 2) % 10) + ((System.Convert.ToInt32(arrayIDVatNumber[1].ToString()) * 2) / 10);
-            alpha += ((System.Convert.ToInt32(arrayIDVatNumber[3].ToString()) * 2) % 10) + ((System.Convert.ToInt32(arrayIDVatNumber[3].ToString()) * 2) / 10);
-            alpha += ((System.Convert.ToInt32(arrayIDVatNumber[5].ToString()) * 2) % 10) + ((System.Convert.ToInt32(arrayIDVatNumber[5].ToString()) * 2) / 10);
-            alpha += ((System.Convert.ToInt32(arrayIDVatNumber[7].ToString()) * 2) % 10) + ((System.Convert.ToInt32(arrayIDVatNumber[7].ToString()) * 2) / 10);
+            // doubled gives 14, counted as 1 + 4 = 5. A letter, which only a T document holds
+            // here, counts as -1 instead of throwing; the T branch below does not use the sum.
+            alpha = (int)Char.GetNumericValue(arrayIDVatNumber[2]);
+            alpha += (int)Char.GetNumericValue(arrayIDVatNumber[4]);
+            alpha += (int)Char.GetNumericValue(arrayIDVatNumber[6]);
+            alpha += (((int)Char.GetNumericValue(arrayIDVatNumber[1]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[1]) * 2) / 10);
+            alpha += (((int)Char.GetNumericValue(arrayIDVatNumber[3]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[3]) * 2) / 10);
+            alpha += (((int)Char.GetNumericValue(arrayIDVatNumber[5]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[5]) * 2) / 10);
+            alpha += (((int)Char.GetNumericValue(arrayIDVatNumber[7]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[7]) * 2) / 10);
 
             // Control value 10 - (sum mod 10): as a letter it is 'A' + unidad - 1, so 1 gives 'A';
             // a result of 10 becomes digit 0, while the letter stays 'J'.
