@@ -468,8 +468,8 @@ namespace GALVATIX.DL
             factura.PresupuestoID = PresupuestoID;
             factura.Descripcion = "Factura correspondiente al presupuesto " + PresupuestoID.ToString();
             // The amounts start at 0 and the VAT rate is copied from the company data at creation
-            // time. Later changes to that rate do not affect this invoice. Totals stay at 0 here,
-            // because this method does not call Recalcular after adding the line.
+            // time. Later changes to that rate do not affect this invoice. Adding the line below
+            // recalculates the totals (LineaFacturaRepository.Insertar calls Recalcular).
             factura.Importe = 0;
             factura.TipoIVA = datosPropios.IVA;
             factura.ImporteIva = 0;

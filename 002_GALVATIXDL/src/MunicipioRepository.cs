@@ -112,7 +112,17 @@ namespace GALVATIX.DL
             
 
             context.Municipios.Add(r);
-            return SaveChanges();
+            try
+            {
+                return SaveChanges();
+            }
+            catch
+            {
+                // The context outlives this call: a row that was not stored must not stay tracked,
+                // or every later save of this repository would try it again.
+                context.Entry(r).State = EntityState.Detached;
+                throw;
+            }
 
         }
 

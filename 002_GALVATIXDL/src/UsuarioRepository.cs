@@ -86,7 +86,7 @@ namespace GALVATIX.DL
             {
                 var Consulta = context.Set<Usuario>();
 
-                return Consulta.Where(r => r.Alias == alias).OrderBy(r => r.Alias).ToList().ElementAt(0);
+                return Consulta.Where(r => r.Alias == alias).OrderBy(r => r.Alias).ToList().FirstOrDefault();
             }
             catch (Exception ex)
             {

@@ -236,8 +236,14 @@ namespace GALVATIX.Tests.Web
             navegador.Pulsar("InsertButton", "Codigo_INETextBox", "28079", "MunicipioIDTextBox", "079", "NombreTextBox", Sitio.Unico("Otro "));
 
             Assert.Contains("Error : No se ha podido insertar el registro", navegador.Texto);
+            string codigo = MunicipioNuevo(out string nombre);
             using (var repositorio = new MunicipioRepository())
+            {
                 Assert.Equal("Madrid", repositorio.ObtenerPorID("28079").Nombre);
+                // The same repository still saves once the repeated code has failed.
+                Assert.Throws<Exception>(() => repositorio.Insertar("28079", "079", "28", nombre));
+                Assert.Equal(1, repositorio.Actualizar(codigo, "998", "28", nombre));
+            }
         }
 
         [Fact]
