@@ -11,8 +11,8 @@ namespace GALVATIX.Web
         protected void Page_Load(object sender, EventArgs e)
         {
             UsuarioRepository usInterfaz = new UsuarioRepository();
-            //Si se venció la contraseña o el administrador  obligo a cambiar
-            if (usInterfaz.VencerLaClave(((Usuario)Session["Usuario"]).Alias) == true)
+            //Sin usuario en sesión, o si se venció la contraseña o el administrador  obligo a cambiar
+            if (Session["Usuario"] == null || usInterfaz.VencerLaClave(((Usuario)Session["Usuario"]).Alias) == true)
             {
                 Session["Usuario"] = null;
                 System.Web.Security.FormsAuthentication.SignOut();

@@ -37,11 +37,12 @@ namespace GALVATIX.Web
             try
             {
                 Usuario usuario = new UsuarioRepository().ObtenerPorAlias(UsuarioTextBox.Text);
-                Session["Usuario"] = usuario;
 
                 aux = Seguridad.Verificar(UsuarioTextBox.Text,PasswordTextBox.Text);
                 if (aux > 0) //Si verificado y password no caducada
                 {
+                    //el usuario queda en la sesión solo cuando la password es correcta y vigente
+                    Session["Usuario"] = usuario;
                     System.Web.Security.FormsAuthentication.RedirectFromLoginPage(UsuarioTextBox.Text, false);
                 }
                 else if(aux == 0) 
@@ -89,11 +90,13 @@ namespace GALVATIX.Web
 
             try
             {
+                Usuario usuario = new UsuarioRepository().ObtenerPorAlias(UsuarioTextBox.Text);
                 aux = Seguridad.CambiarPassword(UsuarioTextBox.Text, NuevoPasswordTextBox.Text);
 
                 if (aux)
                 {
                     //si todo es correcto, no damos ningún mensaje y dejamos pasar al usuario
+                    Session["Usuario"] = usuario;
                     System.Web.Security.FormsAuthentication.RedirectFromLoginPage(UsuarioTextBox.Text, false);
                 }
             }

@@ -33,12 +33,17 @@ namespace GALVATIX.Tests.Web
         public void Una_clave_erronea_no_entra()
         {
             string alias = Sitio.Unico("e");
-            Sitio.CrearUsuario(alias, presupuesto: true);
+            Sitio.CrearUsuario(alias, administracion: true);
 
-            var navegador = new Navegador().Entrar(alias, "otra-clave1");
+            // Tried from the browser of a user who has signed in without Administracion.
+            var navegador = Sitio.ComoNuevoUsuario(Sitio.Unico("g"), gasto: true).Entrar(alias, "otra-clave1");
 
             Assert.EndsWith("/Entrada.aspx", navegador.Url);
             Assert.Contains("No se ha podido acceder a la aplicación", navegador.Texto);
+            navegador.Abrir("Gestion/GestionUsuarios.aspx");
+            Assert.EndsWith("/no_autorizado.aspx", navegador.Url, System.StringComparison.OrdinalIgnoreCase);
+
+            Assert.Contains("No se ha podido acceder a la aplicación", new Navegador().Entrar(Sitio.Unico("nadie"), "otra-clave1").Texto);
         }
 
         [Fact]

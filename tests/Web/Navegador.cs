@@ -16,9 +16,11 @@ namespace GALVATIX.Tests.Web
     {
         private readonly HttpClient cliente;
 
-        public Navegador()
+        private readonly CookieContainer galletas = new CookieContainer();
+
+        public Navegador(bool seguirRedirecciones = true)
         {
-            cliente = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
+            cliente = new HttpClient(new HttpClientHandler { CookieContainer = galletas, AllowAutoRedirect = seguirRedirecciones });
             cliente.BaseAddress = new Uri(Sitio.Url);
         }
 
@@ -68,6 +70,25 @@ namespace GALVATIX.Tests.Web
             Poner(campos, "__EVENTTARGET", Nombre(control));
             Poner(campos, "__EVENTARGUMENT", argumento);
             return Enviar(campos);
+        }
+
+        /// <summary>Posts only the fields given to ruta, as a form made elsewhere would.</summary>
+        public Navegador Publicar(string ruta, params string[] camposYValores)
+        {
+            var campos = new List<string>();
+            for (int i = 0; i < camposYValores.Length; i += 2)
+                campos.Add(WebUtility.UrlEncode(camposYValores[i]) + "=" + WebUtility.UrlEncode(camposYValores[i + 1]));
+            string cuerpo = string.Join("&", campos);
+            return Respuesta(cliente.PostAsync(ruta, new StringContent(cuerpo, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result);
+        }
+
+        /// <summary>Drops the session cookie and keeps the sign-in one, as when the session expires first.</summary>
+        public Navegador OlvidarSesion()
+        {
+            foreach (Cookie galleta in galletas.GetCookies(cliente.BaseAddress))
+                if (galleta.Name == "ASP.NET_SessionId")
+                    galleta.Expired = true;
+            return this;
         }
 
         /// <summary>Signs in with the sign-in page and answers the form that comes back.</summary>

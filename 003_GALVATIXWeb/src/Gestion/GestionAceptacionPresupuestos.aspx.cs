@@ -35,12 +35,12 @@ namespace GALVATIX.Web.Gestion
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["Usuario"] == null || ((Usuario)Session["Usuario"]).Presupuesto == false)
+            {
+              Response.Redirect("~\\no_autorizado.aspx");
+            }
             if (!IsPostBack)
             {
-                if (((Usuario)Session["Usuario"]).Presupuesto == false)
-                {
-                  Response.Redirect("~\\no_autorizado.aspx");
-                }
                 
                 txtFilter.Focus();
                 Enlazar_datos();
@@ -156,6 +156,7 @@ namespace GALVATIX.Web.Gestion
                         GridView2.Visible = false;
                         GridViewUnico.Visible = false;
                         GridView1.Visible = true;
+                        SearchTable.Visible = true;
                         Enlazar_datos();
                         Master.SetStatus("Presupuesto aceptado", Color.Blue);
                     }

@@ -16,10 +16,10 @@ namespace GALVATIX.Web.Gestion
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["Usuario"] == null || !((GALVATIX.DL.Usuario)Session["Usuario"]).Presupuesto && !((GALVATIX.DL.Usuario)Session["Usuario"]).Factura)
+                Response.Redirect("~\\no_autorizado.aspx");
             if (!IsPostBack)
             {
-                if (!((GALVATIX.DL.Usuario)Session["Usuario"]).Presupuesto && !((GALVATIX.DL.Usuario)Session["Usuario"]).Factura)
-                    Response.Redirect("~\\no_autorizado.aspx");
                 txtFilter.Focus();
                 Enlazar_datos();
             }
@@ -95,7 +95,7 @@ namespace GALVATIX.Web.Gestion
                 // Add Javascript Confirm box
                 ImageButton imgDelete = (ImageButton)e.Row.Cells[0].Controls[0];
                 imgDelete.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(item.ClienteID.ToString()) + "-"
-                    + Server.HtmlEncode(item.Denominacion.Replace("'", "\"")) + ".\\n\\n ¿Esta seguro?'))return false");
+                    + System.Web.HttpUtility.JavaScriptStringEncode(item.Denominacion.Replace("'", "\"")) + ".\\n\\n ¿Esta seguro?'))return false");
                 TableCell cell = e.Row.Cells[4];
                 cell.Text = (item.Activo == true ? "Si" : "No");
                 cell.ForeColor = (item.Activo == true ? Color.Green : Color.Red);

@@ -29,12 +29,12 @@ namespace GALVATIX.Web.Gestion
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["Usuario"] == null || ((Usuario)Session["Usuario"]).Administracion == false)
+            {
+              Response.Redirect("~\\no_autorizado.aspx");
+            }
             if (!IsPostBack)
             {
-                if (((Usuario)Session["Usuario"]).Administracion == false)
-                {
-                  Response.Redirect("~\\no_autorizado.aspx");
-                }
 
                 Enlazar_datos();
             }
@@ -156,6 +156,8 @@ namespace GALVATIX.Web.Gestion
                 Master.SetStatus("Efectuado refresco de página o sesión caducada", Color.Green);
                 e.Cancel = true;
                 BodyTable.Visible = true;
+                FormView1.Visible = false;
+                GridView1.Visible = true;
                 Enlazar_datos();
             }
         }
@@ -195,6 +197,8 @@ namespace GALVATIX.Web.Gestion
                 Master.SetStatus("Efectuado refresco de página o sesión caducada", Color.Green);
                 e.Cancel = true;
                 BodyTable.Visible = true;
+                FormView1.Visible = false;
+                GridView1.Visible = true;
                 Enlazar_datos();
             }
         }

@@ -14,12 +14,12 @@ namespace GALVATIX.Web.Gestion
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["Usuario"] == null || ((Usuario)Session["Usuario"]).Factura == false)
+            {
+              Response.Redirect("~\\no_autorizado.aspx");
+            }
             if (!IsPostBack)
             {
-                if (((Usuario)Session["Usuario"]).Factura == false)
-                {
-                  Response.Redirect("~\\no_autorizado.aspx");
-                }
                 
                 txtFilter.Focus();
                 Enlazar_datos();
@@ -109,6 +109,7 @@ namespace GALVATIX.Web.Gestion
                     GridView2.Visible = false;
                     GridViewUnico.Visible = false;
                     GridView1.Visible = true;
+                    SearchTable.Visible = true;
                     Enlazar_datos();
                     Master.SetStatus("Factura emitida", Color.Blue);
                 }

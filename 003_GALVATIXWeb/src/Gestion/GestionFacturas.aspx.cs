@@ -36,14 +36,14 @@ namespace GALVATIX.Web.Gestion
         {
             // Binding only on first load lets the grid keep its state through view state on
             // postbacks; handlers that change data rebind explicitly.
+            //Comprobamos que el usuario esta autorizado
+            if (Session["Usuario"] == null || !((Usuario)Session["Usuario"]).Factura)
+            {
+                //Redireccionamos
+                Response.Redirect("~\\no_autorizado.aspx");
+            }
             if (!IsPostBack)
             {
-                //Comprobamos que el usuario esta autorizado
-                if (!((Usuario)Session["Usuario"]).Factura)
-                {
-                    //Redireccionamos
-                    Response.Redirect("~\\no_autorizado.aspx");
-                }
                 
                 //Ponermos el foco en el filtro
                 txtFilter.Focus();
@@ -208,7 +208,7 @@ namespace GALVATIX.Web.Gestion
                     // cannot end the JavaScript string early; the descripcion is assumed non-null.
                     ibtnDelete.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " 
                         + Server.HtmlEncode(fra.FacturaID.ToString()) + "-" 
-                        + Server.HtmlEncode(fra.Descripcion.Replace("'","\""))
+                        + System.Web.HttpUtility.JavaScriptStringEncode(fra.Descripcion.Replace("'","\""))
                         + ".\\n\\n ¿Esta seguro?'))return false");
                 }
 

@@ -34,14 +34,14 @@ namespace GALVATIX.Web.Gestion
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            //Comprobamos que el usuario esta autorizado
+            if (Session["Usuario"] == null || !((Usuario)Session["Usuario"]).Presupuesto)
+            {
+                //Redireccionamos
+                Response.Redirect("~\\no_autorizado.aspx");
+            }
             if (!IsPostBack)
             {
-                //Comprobamos que el usuario esta autorizado
-                if (!((Usuario)Session["Usuario"]).Presupuesto)
-                {
-                    //Redireccionamos
-                    Response.Redirect("~\\no_autorizado.aspx");
-                }
                 
                 //Ponermos el foco en el filtro
                 txtFilter.Focus();
@@ -241,6 +241,7 @@ namespace GALVATIX.Web.Gestion
                     GridViewUnico.Visible = false;
 
                     GridView1.Visible = true;
+                    SearchTable.Visible = true;
                     // The list is rebound so it reflects the quote just converted.
                     Enlazar_datos();
 

@@ -34,14 +34,14 @@ namespace GALVATIX.Web.Gestion
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            //Comprobamos que el usuario esta autorizado
+            if (Session["Usuario"] == null || !((Usuario)Session["Usuario"]).Gasto)
+            {
+                //Redireccionamos
+                Response.Redirect("~\\no_autorizado.aspx");
+            }
             if (!IsPostBack)
             {
-                //Comprobamos que el usuario esta autorizado
-                if (!((Usuario)Session["Usuario"]).Gasto)
-                {
-                    //Redireccionamos
-                    Response.Redirect("~\\no_autorizado.aspx");
-                }
                 
                 //Ponermos el foco en el filtro
                 txtFilter.Focus();
@@ -194,7 +194,7 @@ namespace GALVATIX.Web.Gestion
                 // JavaScript string early; Descripcion is assumed non-null.
                 ibtnDelete.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " 
                     + Server.HtmlEncode(gasto.GastoID.ToString()) + "-" 
-                    + Server.HtmlEncode(gasto.Descripcion.Replace("'","\""))
+                    + System.Web.HttpUtility.JavaScriptStringEncode(gasto.Descripcion.Replace("'","\""))
                     + ".\\n\\n ¿Esta seguro?'))return false");
                  
 

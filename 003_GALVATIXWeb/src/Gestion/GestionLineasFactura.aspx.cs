@@ -20,16 +20,16 @@ namespace GALVATIX.Web.Gestion
         }
         protected void Page_Load(object sender, EventArgs e)
         {
-            // The permission check and the first bind run only on the first request; postbacks
-            // rely on view state to rebuild the grids.
+            // The permission is checked on every request; the first bind runs only on the first
+            // request, and postbacks rely on view state to rebuild the grids.
+            // Only users whose Factura flag is set may use this page; everyone else is sent to
+            // the not-authorised page.
+            if (Session["Usuario"] == null || ((Usuario)Session["Usuario"]).Factura == false)
+            {
+                Response.Redirect("~\\no_autorizado.aspx");
+            }
             if (!IsPostBack)
             {
-                // Only users whose Factura flag is set may use this page; everyone else is sent to
-                // the not-authorised page.
-                if (((Usuario)Session["Usuario"]).Factura == false)
-                {
-                    Response.Redirect("~\\no_autorizado.aspx");
-                }
                 txtFilter.Focus();
                 // Binds the invoice list once on first load so it shows without pressing the
                 // filter button.
@@ -162,7 +162,7 @@ namespace GALVATIX.Web.Gestion
                 // Single quotes in the text become double quotes so they cannot close the
                 // JavaScript string literal. For example, a line with Orden 3 reads "Atención, se
                 // borrarán los datos de 3-…".
-                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(row.Orden.ToString()) + "-" + Server.HtmlEncode(row.Texto.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
+                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(row.Orden.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(row.Texto.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
             }
         }
         /// <summary>

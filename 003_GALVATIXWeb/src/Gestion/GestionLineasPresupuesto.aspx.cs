@@ -19,16 +19,16 @@ namespace GALVATIX.Web.Gestion
         }
         protected void Page_Load(object sender, EventArgs e)
         {
-            // The permission check and the first bind run only on the first request; postbacks
-            // rely on view state.
+            // The permission is checked on every request; the first bind runs only on the first
+            // request, and postbacks rely on view state.
+            // Only users whose Presupuesto flag is set may use this page; everyone else is
+            // sent to the not-authorised page.
+            if (Session["Usuario"] == null || ((Usuario)Session["Usuario"]).Presupuesto == false)
+            {
+                Response.Redirect("~\\no_autorizado.aspx");
+            }
             if (!IsPostBack)
             {
-                // Only users whose Presupuesto flag is set may use this page; everyone else is
-                // sent to the not-authorised page.
-                if (((Usuario)Session["Usuario"]).Presupuesto == false)
-                {
-                    Response.Redirect("~\\no_autorizado.aspx");
-                }
                 txtFilter.Focus();
                 Enlazar_datos();
             }
@@ -150,7 +150,7 @@ namespace GALVATIX.Web.Gestion
                 ImageButton btn = (ImageButton)e.Row.Cells[0].Controls[0];
                 // Single quotes in the text become double quotes so they cannot end the JavaScript
                 // string.
-                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(row.Orden.ToString()) + "-" + Server.HtmlEncode(row.Texto.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
+                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(row.Orden.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(row.Texto.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
             }
         }
         /// <summary>

@@ -19,14 +19,14 @@ namespace GALVATIX.Web.Gestion
         }
         protected void Page_Load(object sender, EventArgs e)
         {
-            // The permission check and the first bind run only on the first request.
+            // The permission is checked on every request; the first bind runs only on the first.
+            // Only users with the Administracion flag may manage municipalities.
+            if (Session["Usuario"] == null || ((Usuario)Session["Usuario"]).Administracion == false)
+            {
+                Response.Redirect("~\\no_autorizado.aspx");
+            }
             if (!IsPostBack)
             {
-                // Only users with the Administracion flag may manage municipalities.
-                if (((Usuario)Session["Usuario"]).Administracion == false)
-                {
-                    Response.Redirect("~\\no_autorizado.aspx");
-                }
                 txtFilter.Focus();
                 Enlazar_datos();
             }
@@ -154,9 +154,9 @@ namespace GALVATIX.Web.Gestion
             {
                 Municipio row = e.Row.DataItem as Municipio;
                 ImageButton btn = (ImageButton)e.Row.Cells[0].Controls[0];
-                // Quotes are replaced after HTML encoding. Encoding may already have turned them
-                // into entities, so the replacement only catches quotes left literal.
-                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(row.Codigo_INE) + "-" + Server.HtmlEncode(row.Nombre).Replace("'","\"") + ".\\n\\n ¿Esta seguro?'))return false");
+                // The name is escaped for the JavaScript string; its escaped single quotes then
+                // become escaped double quotes.
+                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(row.Codigo_INE) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(row.Nombre).Replace("'","\"") + ".\\n\\n ¿Esta seguro?'))return false");
             }
         }
         #endregion
@@ -191,6 +191,8 @@ namespace GALVATIX.Web.Gestion
                 Master.SetStatus("Efectuado refresco de página o sesión caducada", Color.Green);
                 e.Cancel = true;
                 BodyTable.Visible = true;
+                FormView1.Visible = false;
+                GridView1.Visible = true;
                 SearchTable.Visible = true;
                 Enlazar_datos();
 
@@ -242,6 +244,8 @@ namespace GALVATIX.Web.Gestion
                 Master.SetStatus("Efectuado refresco de página o sesión caducada", Color.Green);
                 e.Cancel = true;
                 BodyTable.Visible = true;
+                FormView1.Visible = false;
+                GridView1.Visible = true;
                 SearchTable.Visible = true;
                 Enlazar_datos();
 

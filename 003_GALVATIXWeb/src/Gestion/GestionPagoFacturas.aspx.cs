@@ -14,17 +14,17 @@ namespace GALVATIX.Web.Gestion
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Access is checked only on the first request. Postbacks assume the first GET already
-            // passed the check, and a session with no "Usuario" throws here on the cast.
+            // Access is checked on every request, postbacks included; a session with no "Usuario"
+            // is sent away as well.
+            if (Session["Usuario"] == null || !((DL.Usuario)Session["Usuario"]).Factura)
+            {
+                // Redirect ends the response, so the return matters only if that behaviour is
+                // turned off.
+                Response.Redirect("~\\no_autorizado.aspx");
+                return;
+            }
             if (!IsPostBack)
             {
-                if (!((DL.Usuario)Session["Usuario"]).Factura)
-                {
-                    // Redirect ends the response, so the return matters only if that behaviour is
-                    // turned off.
-                    Response.Redirect("~\\no_autorizado.aspx");
-                    return;
-                }
                 txtFilter.Focus();
                 Enlazar_datos();
             }

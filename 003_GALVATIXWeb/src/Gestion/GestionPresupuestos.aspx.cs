@@ -15,15 +15,15 @@ namespace GALVATIX.Web.Gestion
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Permission is checked only on the first GET, using the Presupuesto flag. A missing
-            // session user throws on the cast.
+            // Permission is checked on every request, using the Presupuesto flag. A missing
+            // session user is sent away as well.
+            if (Session["Usuario"] == null || !((DL.Usuario)Session["Usuario"]).Presupuesto)
+            {
+                Response.Redirect("~\\no_autorizado.aspx");
+                return;
+            }
             if (!IsPostBack)
             {
-                if (!((DL.Usuario)Session["Usuario"]).Presupuesto)
-                {
-                    Response.Redirect("~\\no_autorizado.aspx");
-                    return;
-                }
                 txtFilter.Focus();
                 Enlazar_datos();
             }
@@ -139,7 +139,7 @@ namespace GALVATIX.Web.Gestion
                 }
                 else
                 {
-                    ((ImageButton)e.Row.Cells[0].Controls[0]).Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(presupuesto.PresupuestoID.ToString()) + "-" + Server.HtmlEncode(presupuesto.Descripcion.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
+                    ((ImageButton)e.Row.Cells[0].Controls[0]).Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(presupuesto.PresupuestoID.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(presupuesto.Descripcion.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
                 }
                 // Cells 5 and 6 are the accepted and invoiced columns. Their text is replaced with
                 // Si/No, so the column order in the markup must match.

@@ -15,15 +15,15 @@ namespace GALVATIX.Web.Gestion
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            // Access uses the Presupuesto flag, the same permission as the quotes page, and is
+            // checked on every request.
+            if (Session["Usuario"] == null || !((DL.Usuario)Session["Usuario"]).Presupuesto)
+            {
+                Response.Redirect("~\\no_autorizado.aspx");
+                return;
+            }
             if (!IsPostBack)
             {
-                // Access uses the Presupuesto flag, the same permission as the quotes page, and is
-                // checked only on the first GET.
-                if (!((DL.Usuario)Session["Usuario"]).Presupuesto)
-                {
-                    Response.Redirect("~\\no_autorizado.aspx");
-                    return;
-                }
                 txtFilter.Focus();
                 Enlazar_datos();
             }
@@ -122,7 +122,7 @@ namespace GALVATIX.Web.Gestion
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
                 DL.Producto producto = e.Row.DataItem as DL.Producto;
-                ((ImageButton)e.Row.Cells[0].Controls[0]).Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(producto.ProductoID.ToString()) + "-" + Server.HtmlEncode(producto.Nombre.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
+                ((ImageButton)e.Row.Cells[0].Controls[0]).Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(producto.ProductoID.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(producto.Nombre.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
                 TableCell celda;
                 // Cell 6 is the active column. The markup column order must keep it there.
                 celda = e.Row.Cells[6];

@@ -14,17 +14,16 @@ namespace GALVATIX.Web.Gestion {
         #region Load/PreRender/Error
 
         protected void Page_Load(object sender, EventArgs e) {
+            #region Permisos
+            // A missing or expired session makes usuario null, and it is sent away too.
+            GALVATIX.DL.Usuario usuario = (GALVATIX.DL.Usuario)Session["Usuario"];
+            // Users without the Gasto permission are sent away; the check runs on every
+            // request, postbacks included.
+            if (usuario == null || !usuario.Gasto) {
+                Response.Redirect("~\\no_autorizado.aspx");
+            }
+            #endregion
             if (!Page.IsPostBack) {
-                    #region Permisos
-                    // Assumes a Usuario is always in session; a missing or expired session makes
-                    // usuario null and this line throws.
-                    GALVATIX.DL.Usuario usuario = (GALVATIX.DL.Usuario)Session["Usuario"];
-                    // Users without the Gasto permission are sent away; the check runs only on the
-                    // first request, not on postbacks.
-                    if (!usuario.Gasto) {
-                        Response.Redirect("~\\no_autorizado.aspx");
-                    }
-                    #endregion
 
                 txtFilter.Focus();
                 Enlazar_datos();
@@ -102,7 +101,7 @@ namespace GALVATIX.Web.Gestion {
                 // delete.
                 oImgBtn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de "
                     + Server.HtmlEncode(oBj.ProveedorID.ToString())
-                    + "-" + Server.HtmlEncode(oBj.Denominacion.Replace("'", "\""))
+                    + "-" + System.Web.HttpUtility.JavaScriptStringEncode(oBj.Denominacion.Replace("'", "\""))
                     + ".\\n\\n ¿Esta seguro?'))return false");
                 // Column index 4 is assumed to hold the Activo field; its text is replaced with
                 // Si/No coloured green or red.

@@ -12,15 +12,15 @@ namespace GALVATIX.Web.Gestion {
         #region Load/PreRender/Error
 
         protected void Page_Load(object sender, EventArgs e) {
+            #region Permisos
+            GALVATIX.DL.Usuario usuario = (GALVATIX.DL.Usuario)Session["Usuario"];
+            // Only users with the Presupuesto permission may recalculate; checked on every
+            // request.
+            if (usuario == null || !usuario.Presupuesto) {
+                Response.Redirect("~\\no_autorizado.aspx");
+            }
+            #endregion
             if (!Page.IsPostBack) {
-                    #region Permisos
-                    GALVATIX.DL.Usuario usuario = (GALVATIX.DL.Usuario)Session["Usuario"];
-                    // Only users with the Presupuesto permission may recalculate; checked on the
-                    // first request only.
-                    if (!usuario.Presupuesto) {
-                        Response.Redirect("~\\no_autorizado.aspx");
-                    }
-                    #endregion
 
                 txtFilter.Focus();
                 Enlazar_datos();
@@ -108,6 +108,7 @@ namespace GALVATIX.Web.Gestion {
                     GridView2.Visible = false;
                     GridViewUnico.Visible = false;
                     GridView1.Visible = true;
+                    SearchTable.Visible = true;
                     Enlazar_datos();
                     Master.SetStatus("Presupuesto recalculado", Color.Blue);
                 } catch (Exception ex) {

@@ -16,10 +16,10 @@ namespace GALVATIX.Web.Gestion
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["Usuario"] == null || !((GALVATIX.DL.Usuario)Session["Usuario"]).Gasto)
+                Response.Redirect("~\\no_autorizado.aspx");
             if (!IsPostBack)
             {
-                if (!((GALVATIX.DL.Usuario)Session["Usuario"]).Gasto)
-                    Response.Redirect("~\\no_autorizado.aspx");
                 txtFilter.Focus();
                 Enlazar_datos();
             }
@@ -107,7 +107,7 @@ namespace GALVATIX.Web.Gestion
                 // Add Javascript Confirm box
                 ImageButton imgDelete = (ImageButton)e.Row.Cells[0].Controls[0];
                 imgDelete.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode (item.RubricaGastoID.ToString()) + "-" 
-                    + Server.HtmlEncode(item.Descripcion).Replace("'", "\"")  +  ".\\n\\n ¿Esta seguro?'))return false");
+                    + System.Web.HttpUtility.JavaScriptStringEncode(item.Descripcion).Replace("'", "\"")  +  ".\\n\\n ¿Esta seguro?'))return false");
                 
             }
         }
@@ -133,6 +133,8 @@ namespace GALVATIX.Web.Gestion
                 Master.SetStatus("Efectuado refresco de página o sesión caducada", Color.Green);
                 e.Cancel = true;
                 BodyTable.Visible = true;
+                FormView1.Visible = false;
+                GridView1.Visible = true;
                 SearchTable.Visible = true;
                 Enlazar_datos();
             }
@@ -168,6 +170,8 @@ namespace GALVATIX.Web.Gestion
                 Master.SetStatus("Efectuado refresco de página o sesión caducada", Color.Green);
                 e.Cancel = true;
                 BodyTable.Visible = true;
+                FormView1.Visible = false;
+                GridView1.Visible = true;
                 SearchTable.Visible = true;
                 Enlazar_datos();
             }

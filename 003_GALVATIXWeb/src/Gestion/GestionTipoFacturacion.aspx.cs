@@ -15,14 +15,14 @@ namespace GALVATIX.Web.Gestion {
         #region Load/PreRender/Error
 
         protected void Page_Load(object sender, EventArgs e) {
+            #region Permisos
+            GALVATIX.DL.Usuario usuario = (GALVATIX.DL.Usuario)Session["Usuario"];
+            // This page is gated by the Presupuesto permission, not a billing-specific one.
+            if (usuario == null || !usuario.Presupuesto) {
+                Response.Redirect("~\\no_autorizado.aspx");
+            }
+            #endregion
             if (!Page.IsPostBack) {
-                #region Permisos
-                GALVATIX.DL.Usuario usuario = (GALVATIX.DL.Usuario)Session["Usuario"];
-                // This page is gated by the Presupuesto permission, not a billing-specific one.
-                if (!usuario.Presupuesto) {
-                    Response.Redirect("~\\no_autorizado.aspx");
-                }
-                #endregion
 
                 txtFilter.Focus();
                 Enlazar_datos();
@@ -103,7 +103,7 @@ namespace GALVATIX.Web.Gestion {
                 ImageButton oImgBtn = (ImageButton)e.Row.Cells[0].Controls[0];
                 oImgBtn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " 
                     + Server.HtmlEncode(oBj.TipoFacturacionID.ToString()) 
-                    + "-" + Server.HtmlEncode(oBj.Descripcion).Replace("'","\"") 
+                    + "-" + System.Web.HttpUtility.JavaScriptStringEncode(oBj.Descripcion).Replace("'","\"") 
                     + ".\\n\\n ¿Esta seguro?'))return false");
             }
         }
@@ -131,6 +131,8 @@ namespace GALVATIX.Web.Gestion {
                 Master.SetStatus("Efectuado refresco de página o sesión caducada", Color.Green);
                 e.Cancel = true;
                 BodyTable.Visible = true;
+                FormView1.Visible = false;
+                GridView1.Visible = true;
                 SearchTable.Visible = true;
                 Enlazar_datos();
             }
@@ -165,6 +167,8 @@ namespace GALVATIX.Web.Gestion {
                 Master.SetStatus("Efectuado refresco de página o sesión caducada", Color.Green);
                 e.Cancel = true;
                 BodyTable.Visible = true;
+                FormView1.Visible = false;
+                GridView1.Visible = true;
                 SearchTable.Visible = true;
                 Enlazar_datos();
             }

@@ -43,8 +43,8 @@ namespace GALVATIX.Web.Gestion
         protected void Page_Load(object sender, EventArgs e)
         {
             // Runs on every request, postbacks included, so the permission cannot be skipped by
-            // posting back; it assumes Session["Usuario"] is set and will throw if it is missing.
-            if (!((DL.Usuario)Session["Usuario"]).Presupuesto) Response.Redirect("~\\no_autorizado.aspx");
+            // posting back; a missing Session["Usuario"] is sent away as well.
+            if (Session["Usuario"] == null || !((DL.Usuario)Session["Usuario"]).Presupuesto) Response.Redirect("~\\no_autorizado.aspx");
             // Binding only on the first load keeps the grid state on postbacks; the event handlers
             // rebind when they need to.
             if (!IsPostBack)
@@ -183,7 +183,7 @@ namespace GALVATIX.Web.Gestion
                 var deleteButton = (ImageButton)e.Row.Cells[0].Controls[0];
                 // Single quotes are replaced in the description so it cannot end the JavaScript
                 // string inside confirm.
-                deleteButton.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(DataRow.TipoProductoID.ToString()) + "-" + Server.HtmlEncode(DataRow.Descripcion).Replace("'", "\"") + ".\\n\\n ¿Esta seguro?'))return false");
+                deleteButton.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(DataRow.TipoProductoID.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(DataRow.Descripcion).Replace("'", "\"") + ".\\n\\n ¿Esta seguro?'))return false");
             }
         }
 
@@ -220,6 +220,8 @@ namespace GALVATIX.Web.Gestion
                 Master.SetStatus("Efectuado refresco de página o sesión caducada", System.Drawing.Color.Green);
                 e.Cancel = true;
                 BodyTable.Visible = true;
+                FormView1.Visible = false;
+                GridView1.Visible = true;
                 SearchTable.Visible = true;
                 Enlazar_datos();
             }
@@ -269,6 +271,8 @@ namespace GALVATIX.Web.Gestion
                 Master.SetStatus("Efectuado refresco de página o sesión caducada", System.Drawing.Color.Green);
                 e.Cancel = true;
                 BodyTable.Visible = true;
+                FormView1.Visible = false;
+                GridView1.Visible = true;
                 SearchTable.Visible = true;
                 Enlazar_datos();
             }

@@ -41,9 +41,9 @@ namespace GALVATIX.Web.Gestion
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Runs on every request and assumes a Usuario is in session; anyone without
+            // Runs on every request; anyone without a Usuario in session or without
             // Administracion is sent to the not authorised page.
-            if (!((DL.Usuario)Session["Usuario"]).Administracion) Response.Redirect("~\\no_autorizado.aspx");
+            if (Session["Usuario"] == null || !((DL.Usuario)Session["Usuario"]).Administracion) Response.Redirect("~\\no_autorizado.aspx");
             if (!IsPostBack)
             {
                 txtFilter.Focus();
@@ -158,7 +158,7 @@ namespace GALVATIX.Web.Gestion
                 {
                     // Single quotes in the name are replaced so the confirm string stays valid
                     // JavaScript.
-                    deleteButton.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(DataRow.UsuarioID.ToString()) + "-" + Server.HtmlEncode(DataRow.Nombre.Replace("'", "\"")) + ".\\n\\n ¿Esta seguro?'))return false");
+                    deleteButton.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(DataRow.UsuarioID.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(DataRow.Nombre.Replace("'", "\"")) + ".\\n\\n ¿Esta seguro?'))return false");
                 }
                 // Cells 4 and 5 must be the Activo and Bloqueado columns; reordering the grid
                 // columns puts these texts in the wrong place.

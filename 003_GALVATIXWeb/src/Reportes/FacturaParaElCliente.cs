@@ -43,8 +43,8 @@ namespace GALVATIX.Web.Reportes
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Checked on every request and assumes a Usuario is in session.
-            if (!((DL.Usuario)Session["Usuario"]).Factura) Response.Redirect("~\\no_autorizado.aspx");
+            // Checked on every request; a missing Usuario in session is sent away as well.
+            if (Session["Usuario"] == null || !((DL.Usuario)Session["Usuario"]).Factura) Response.Redirect("~\\no_autorizado.aspx");
             if (!IsPostBack)
             {
                 txtFilter.Focus();

@@ -21,7 +21,7 @@ namespace GALVATIX.Web.Reportes
         {
             // A user needs at least one of the two permissions; with neither the user is
             // redirected.
-            if ((!((DL.Usuario)Session["Usuario"]).Presupuesto) && (!((DL.Usuario)Session["Usuario"]).Factura)) Response.Redirect("~\\no_autorizado.aspx");
+            if (Session["Usuario"] == null || (!((DL.Usuario)Session["Usuario"]).Presupuesto) && (!((DL.Usuario)Session["Usuario"]).Factura)) Response.Redirect("~\\no_autorizado.aspx");
             if (!IsPostBack)
             {
                 ReportViewer1.Visible = true;

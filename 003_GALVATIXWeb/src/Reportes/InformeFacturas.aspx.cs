@@ -13,14 +13,14 @@ namespace GALVATIX.Web.Reportes
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            #region control de acceso según perfil
+            if (Session["Usuario"] == null || ((GALVATIX.DL.Usuario)Session["Usuario"]).Factura == false)
+            {
+                Response.Redirect(@"~\no_autorizado.aspx");
+            }
+            #endregion
             if (!IsPostBack)
             {
-                #region control de acceso según perfil
-                if (((GALVATIX.DL.Usuario)Session["Usuario"]).Factura == false)
-                {
-                    Response.Redirect(@"~\no_autorizado.aspx");
-                }
-                #endregion
 
                 //Inicialización de los filtros de fecha en un rango de 3 meses
                 FechaDesdeTextBox.Text = DateTime.Today.AddMonths(-3).ToShortDateString();

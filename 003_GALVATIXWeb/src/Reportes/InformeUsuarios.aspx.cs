@@ -15,10 +15,10 @@ namespace GALVATIX.Web.Reportes
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["Usuario"] == null || ! ((GALVATIX.DL.Usuario)Session["Usuario"]).Administracion)
+                Response.Redirect("~\\no_autorizado.aspx");
             if (!IsPostBack)
             {
-                if ( ! ((GALVATIX.DL.Usuario)Session["Usuario"]).Administracion)
-                    Response.Redirect("~\\no_autorizado.aspx");
                 ReportViewer1.Visible = true;
                 ReportViewer1.ProcessingMode = Microsoft.Reporting.WebForms.ProcessingMode.Local;
                 ReportViewer1.LocalReport.ReportPath = Server.MapPath("~/Reportes/Usuarios.rdlc");

@@ -16,10 +16,10 @@ namespace GALVATIX.Web.Reportes
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["Usuario"] == null || !((GALVATIX.DL.Usuario)Session["Usuario"]).Presupuesto)
+                Response.Redirect("~\\no_autorizado.aspx");
             if (!IsPostBack)
             {
-                if (!((GALVATIX.DL.Usuario)Session["Usuario"]).Presupuesto)
-                    Response.Redirect("~\\no_autorizado.aspx");
                 txtFilter.Focus();
                 Enlazar_datos();
             }
