@@ -75,11 +75,9 @@ namespace GALVATIX.Tests.Web
         /// <summary>Posts only the fields given to ruta, as a form made elsewhere would.</summary>
         public Navegador Publicar(string ruta, params string[] camposYValores)
         {
-            var campos = new List<string>();
-            for (int i = 0; i < camposYValores.Length; i += 2)
-                campos.Add(WebUtility.UrlEncode(camposYValores[i]) + "=" + WebUtility.UrlEncode(camposYValores[i + 1]));
-            string cuerpo = string.Join("&", campos);
-            return Respuesta(cliente.PostAsync(ruta, new StringContent(cuerpo, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result);
+            var campos = Enumerable.Range(0, camposYValores.Length / 2)
+                .Select(i => new KeyValuePair<string, string>(camposYValores[2 * i], camposYValores[2 * i + 1]));
+            return Enviar(new Uri(cliente.BaseAddress, ruta), campos);
         }
 
         /// <summary>Drops the session cookie and keeps the sign-in one, as when the session expires first.</summary>
@@ -136,10 +134,15 @@ namespace GALVATIX.Tests.Web
         private Navegador Enviar(List<KeyValuePair<string, string>> campos)
         {
             string accion = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+            return Enviar(new Uri(new Uri(Url), accion), campos);
+        }
+
+        private Navegador Enviar(Uri destino, IEnumerable<KeyValuePair<string, string>> campos)
+        {
             // FormUrlEncodedContent refuses values over 65519 characters, which a big view state passes.
             string cuerpo = string.Join("&", campos.Select(c => WebUtility.UrlEncode(c.Key) + "=" + WebUtility.UrlEncode(c.Value)));
             var contenido = new StringContent(cuerpo, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
-            return Respuesta(cliente.PostAsync(new Uri(new Uri(Url), accion), contenido).Result);
+            return Respuesta(cliente.PostAsync(destino, contenido).Result);
         }
 
         private Navegador Respuesta(HttpResponseMessage respuesta)
