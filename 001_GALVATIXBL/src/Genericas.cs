@@ -2,8 +2,6 @@ using System;
 using System.Web.UI;
 using System.Web;
 using System.Diagnostics;
-using System.Threading;
-using System.Security.Principal;
 namespace GALVATIX.BL
 {
     /// <summary>
@@ -101,8 +99,6 @@ namespace GALVATIX.BL
             // LogEvent is required; a missing key throws here, outside the try below.
             string sLog= System.Web.Configuration.WebConfigurationManager.AppSettings["LogEvent"].ToString();
 
-            string sEvent = Thread.CurrentPrincipal.Identity.Name;
-            
             log.Source = sSource;
             log.Log = sLog;
             try
@@ -126,14 +122,7 @@ namespace GALVATIX.BL
         /// </summary>
         public static void ErrorInesperado(Exception err, Page pagina)
         {
-            HttpServerUtility server = HttpContext.Current.Server;
-            /*Para ser multiaplicación, la propiedad del source en web.config tiene que ser del nombre de la aplicación.*/
             string sTituloPagina = "Error inesperado en la página '" + pagina.Title.Trim() + "'.";
-            string sSource = System.Web.Configuration.WebConfigurationManager.AppSettings["ApplicationName"];
-            if (sSource == null) sSource = System.Web.Configuration.WebConfigurationManager.AppSettings["NombreAplicacion"].ToString();
-
-            //Para ser multiaplicación, la propiedad del log en web.config tiene que ser del nombre de la aplicación.
-            string sLog = System.Web.Configuration.WebConfigurationManager.AppSettings["LogEvent"].ToString();
             SetEvent(sTituloPagina + err.Message, 90);
         }
 
@@ -157,7 +146,7 @@ namespace GALVATIX.BL
             // generic text.
             if (page != null)
             {//para cuando es un código de Página
-                sTituloPagina = "Error inesperado en la página '" + ((Page)page).Title.Trim() + "'.\r\n";
+                sTituloPagina = "Error inesperado en la página '" + page.Title.Trim() + "'.\r\n";
             }
             else if (server.GetLastError().GetType() == typeof(HttpParseException)
              && ((HttpParseException)server.GetLastError()).FileName != null)
@@ -168,13 +157,6 @@ namespace GALVATIX.BL
             {
                 sTituloPagina = "Error inesperado en página desconocida.\r\n";
             }
-            
-            //Para ser multiaplicación, la propiedad del source en web.config tiene que ser del nombre de la aplicación.
-            string sSource = System.Web.Configuration.WebConfigurationManager.AppSettings["ApplicationName"];
-            if(sSource==null)sSource = System.Web.Configuration.WebConfigurationManager.AppSettings["NombreAplicacion"].ToString();
-
-            //Para ser multiaplicación, la propiedad del log en web.config tiene que ser del nombre de la aplicación.
-            string sLog = System.Web.Configuration.WebConfigurationManager.AppSettings["LogEvent"].ToString();
 
             // Event id 90 is shared by all ErrorInesperado overloads.
             SetEvent(sTituloPagina + err.Message, 90);
@@ -187,15 +169,6 @@ namespace GALVATIX.BL
         /// </summary>
         public static void ErrorInesperado(string eventDescription, Exception err, string tituloPagina)
         {
-            /*Para ser multiaplicación, la propiedad del source en web.config tiene que ser del nombre de la aplicación.*/
-            string sSource = System.Web.Configuration.WebConfigurationManager.AppSettings["ApplicationName"];
-            if (sSource == null)
-                sSource = System.Web.Configuration.WebConfigurationManager.AppSettings["NombreAplicacion"].ToString();
-
-            //Para ser multiaplicación, la propiedad del log en web.config tiene que ser del nombre de la aplicación.
-            string sLog = System.Web.Configuration.WebConfigurationManager.AppSettings["LogEvent"].ToString();
-            string sEvent = Thread.CurrentPrincipal.Identity.Name;
-            
             SetEvent(eventDescription + err.Message, 90);
         }
 

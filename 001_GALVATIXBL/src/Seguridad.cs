@@ -13,8 +13,7 @@ namespace GALVATIX.BL
         public static int Verificar(String alias, String clave)
         {
             DL.UsuarioRepository repositorio = new DL.UsuarioRepository();
-            int resultado = repositorio.VerificarClave(alias, clave);
-            return resultado;
+            return repositorio.VerificarClave(alias, clave);
         }
 
         /// <summary>
@@ -23,8 +22,7 @@ namespace GALVATIX.BL
         public static bool CambiarPassword(String alias, String clave)
         {
             DL.UsuarioRepository repositorio = new DL.UsuarioRepository();
-            bool resultado = repositorio.CambiarClave(alias, clave);
-            return resultado;
+            return repositorio.CambiarClave(alias, clave);
         }
     }
 }
