@@ -136,7 +136,7 @@ namespace GALVATIX.BL
             if (!Regex.IsMatch(IBAN.Substring(0, 2), @"^[A-Z]{2}$"))
                 throw new Exception("El IBAN no comienza por 2 letras");
 
-            long Pais;
+            long digitosControl;
             double i;
             if (IBAN.Substring(0, 2).Equals("ES"))
             {
@@ -156,21 +156,21 @@ namespace GALVATIX.BL
             int loop;
             for (loop = 0; loop <= CadenIBAN.Length - 1; loop++)    // Para cada dígito o posición. a la relación pesos_IBAN
                 cadenadigitos += pesos_IBAN(CadenIBAN.Substring(loop,1));
-            // tenemos el número de la cadena pero hemos de hacer attention porque a
+            // tenemos el número de la cadena pero hemos de prestar atención porque a
             // lo mejor es bastante largo, por lo que lo cortamos si es necesario
-            long pathCCC = 0;
+            long resto = 0;
             // The number is too long for Int64, so it is reduced 9 digits at a time, carrying the
             // remainder into the next chunk; the result equals the whole number mod 97.
             while (cadenadigitos.Length > 9)
             {
-                pathCCC = Convert.ToInt64(cadenadigitos.Substring(0, 9)) % 97;
+                resto = Convert.ToInt64(cadenadigitos.Substring(0, 9)) % 97;
                 cadenadigitos = cadenadigitos.Substring(9);
-                cadenadigitos = pathCCC.ToString() + cadenadigitos;
+                cadenadigitos = resto.ToString() + cadenadigitos;
             }
             // Check digits = 98 - remainder, padded to two places; e.g. a remainder of 95 gives
             // "03".
-            Pais = 98 - (Convert.ToInt64(cadenadigitos) % 97);
-            return IBAN.Substring(0, 2) + Pais.ToString().PadLeft(2, '0') + IBAN.Substring(4);
+            digitosControl = 98 - (Convert.ToInt64(cadenadigitos) % 97);
+            return IBAN.Substring(0, 2) + digitosControl.ToString().PadLeft(2, '0') + IBAN.Substring(4);
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace GALVATIX.BL
                 mensaje = "El IBAN no comienza por 2 letras";
                 return string.Empty;
             }
-            long Pais;
+            long digitosControl;
             double i;
             string sCCC;
             if (IBAN.Substring(0, 2).Equals("ES"))
@@ -216,18 +216,18 @@ namespace GALVATIX.BL
             int loop;
             for (loop = 0; loop <= CadenIBAN.Length - 1; loop++)    // Para cada dígito o posición. a la relación pesos_IBAN
                 cadenadigitos += pesos_IBAN(CadenIBAN.Substring(loop, 1));
-            // tenemos el número de la cadena pero hemos de hacer attention porque a
+            // tenemos el número de la cadena pero hemos de prestar atención porque a
             // lo mejor es bastante largo, por lo que lo cortamos si es necesario
-            long pathCCC = 0;
+            long resto = 0;
             while (cadenadigitos.Length > 9)
             {
-                pathCCC = Convert.ToInt64(cadenadigitos.Substring(0, 9)) % 97;
+                resto = Convert.ToInt64(cadenadigitos.Substring(0, 9)) % 97;
                 cadenadigitos = cadenadigitos.Substring(9);
-                cadenadigitos = pathCCC.ToString() + cadenadigitos;
+                cadenadigitos = resto.ToString() + cadenadigitos;
             }
-            Pais = 98 - (Convert.ToInt64(cadenadigitos) % 97);
+            digitosControl = 98 - (Convert.ToInt64(cadenadigitos) % 97);
             mensaje = "OK";
-            return IBAN.Substring(0, 2) + Pais.ToString().PadLeft(2, '0') + IBAN.Substring(4);
+            return IBAN.Substring(0, 2) + digitosControl.ToString().PadLeft(2, '0') + IBAN.Substring(4);
         }  
 
         /// <summary>

@@ -116,22 +116,22 @@ namespace GALVATIX.BL
             }
 
             char[] arrayIDVatNumber = this.idVatNumber.ToCharArray();
-            int alpha = 0;
+            int suma = 0;
             // Sum used by the CIF check: digits at even positions 2, 4 and 6 count once, odd
             // positions 1, 3, 5, 7 are doubled with the digits of the product added; e.g. 7
             // doubled gives 14, counted as 1 + 4 = 5. A letter, which only a T document holds
             // here, counts as -1 instead of throwing; the T branch below does not use the sum.
-            alpha = (int)Char.GetNumericValue(arrayIDVatNumber[2]);
-            alpha += (int)Char.GetNumericValue(arrayIDVatNumber[4]);
-            alpha += (int)Char.GetNumericValue(arrayIDVatNumber[6]);
-            alpha += (((int)Char.GetNumericValue(arrayIDVatNumber[1]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[1]) * 2) / 10);
-            alpha += (((int)Char.GetNumericValue(arrayIDVatNumber[3]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[3]) * 2) / 10);
-            alpha += (((int)Char.GetNumericValue(arrayIDVatNumber[5]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[5]) * 2) / 10);
-            alpha += (((int)Char.GetNumericValue(arrayIDVatNumber[7]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[7]) * 2) / 10);
+            suma = (int)Char.GetNumericValue(arrayIDVatNumber[2]);
+            suma += (int)Char.GetNumericValue(arrayIDVatNumber[4]);
+            suma += (int)Char.GetNumericValue(arrayIDVatNumber[6]);
+            suma += (((int)Char.GetNumericValue(arrayIDVatNumber[1]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[1]) * 2) / 10);
+            suma += (((int)Char.GetNumericValue(arrayIDVatNumber[3]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[3]) * 2) / 10);
+            suma += (((int)Char.GetNumericValue(arrayIDVatNumber[5]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[5]) * 2) / 10);
+            suma += (((int)Char.GetNumericValue(arrayIDVatNumber[7]) * 2) % 10) + (((int)Char.GetNumericValue(arrayIDVatNumber[7]) * 2) / 10);
 
             // Control value 10 - (sum mod 10): as a letter it is 'A' + unidad - 1, so 1 gives 'A';
             // a result of 10 becomes digit 0, while the letter stays 'J'.
-            int unidad = 10 - (alpha % 10);
+            int unidad = 10 - (suma % 10);
             char unidadChar = (char)(64 + unidad);
             if (unidad == 10)
                 unidad = 0;
