@@ -28,13 +28,13 @@ namespace GALVATIX.DL
         {
             // With no lines yet, Last throws inside UltimoNumeroOrden and 0 comes back, so the
             // first line gets Orden 10.
-            var uno = UltimoNumeroOrden(FacturaID);
+            var ultimoOrden = UltimoNumeroOrden(FacturaID);
 
             var r = new LineaFactura();
             r.LineaID = 0;
             // Gaps of 10 leave room to slot lines between others. For example, lines at 10, 20 and
             // 30 give the new line Orden 40.
-            r.Orden = uno + 10;
+            r.Orden = ultimoOrden + 10;
             r.FacturaID = FacturaID;
             r.Texto = Texto.Trim();
             r.Importe = Importe;
@@ -54,7 +54,7 @@ namespace GALVATIX.DL
         /// </summary>
         private int UltimoNumeroOrden(int FacturaID)
         {
-            int uno = 0;
+            int ultimoOrden = 0;
             try
             {
                 var ultimo = context.LineasFactura
@@ -62,11 +62,11 @@ namespace GALVATIX.DL
                     .OrderBy(r => r.Orden)
                     .ToList().Last();
 
-                uno = ultimo.Orden;
+                ultimoOrden = ultimo.Orden;
             }
             catch { }
 
-            return uno;
+            return ultimoOrden;
         }
 
 
@@ -85,14 +85,14 @@ namespace GALVATIX.DL
 
             // The invoice ID is kept before Remove, because the line entity is not used after
             // deletion.
-            int presID = r.FacturaID;
+            int facturaID = r.FacturaID;
             context.LineasFactura.Remove(r);
             int guardado = SaveChanges();
 
             // Totals are recalculated first and the remaining lines renumbered after, both on
             // separate FacturaRepository instances once the deletion is saved.
-            new FacturaRepository().Recalcular(presID);
-            new FacturaRepository().Reordenar(presID);
+            new FacturaRepository().Recalcular(facturaID);
+            new FacturaRepository().Reordenar(facturaID);
 
             return guardado;
         }

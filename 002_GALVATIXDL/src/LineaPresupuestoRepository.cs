@@ -30,13 +30,13 @@ namespace GALVATIX.DL
 
         public int Insertar(int ProductoID, decimal Cantidad, string Texto, int PresupuestoID)
         {
-            var uno = UltimoNumeroOrden(PresupuestoID);
+            var ultimoOrden = UltimoNumeroOrden(PresupuestoID);
             // The product must exist, because its Precio and Coste are read below.
             var prod = new ProductoRepository().ObtenerPorID(ProductoID);
 
             var r = new LineaPresupuesto();
             r.LineaID = 0;
-            r.Orden = uno + 10;
+            r.Orden = ultimoOrden + 10;
             r.ProductoID = ProductoID;
             r.PresupuestoID = PresupuestoID;
             r.Cantidad = Cantidad;
@@ -62,7 +62,7 @@ namespace GALVATIX.DL
         /// </summary>
         private  int  UltimoNumeroOrden(int PresupuestoID)
         {
-            int uno = 0;
+            int ultimoOrden = 0;
             try
             {
                  var ultimo=  context.LineasPresupuesto
@@ -70,11 +70,11 @@ namespace GALVATIX.DL
                      .OrderBy(r => r.Orden)
                      .ToList().Last();
 
-                uno =ultimo.Orden;
+                ultimoOrden =ultimo.Orden;
             }
             catch { }
 
-            return uno;
+            return ultimoOrden;
         }
 
 

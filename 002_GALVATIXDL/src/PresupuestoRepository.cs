@@ -577,34 +577,34 @@ namespace GALVATIX.DL
 
             // Aceptado, Facturado, Importe and Beneficio are not set here, so they keep their
             // defaults until the quote is accepted, invoiced or recalculated.
-            var c = new Presupuesto();
+            var p = new Presupuesto();
 
 
 
-            c.PresupuestoID = 0;
+            p.PresupuestoID = 0;
 
 
-            c.ClienteID = ClienteID;
+            p.ClienteID = ClienteID;
 
-            c.FechaCreacion = FechaCreacion;
+            p.FechaCreacion = FechaCreacion;
 
-            c.ValidoHasta = ValidoHasta;
+            p.ValidoHasta = ValidoHasta;
 
             // Trim throws NullReferenceException when Descripcion is null. This happens outside
             // any try block.
-            c.Descripcion = Descripcion.Trim();
+            p.Descripcion = Descripcion.Trim();
 
-            c.ObservacionesCliente = ObservacionesCliente;
+            p.ObservacionesCliente = ObservacionesCliente;
 
-            c.ObservacionesInternas = ObservacionesInternas;
+            p.ObservacionesInternas = ObservacionesInternas;
 
-            c.DescuentoAplicado = DescuentoAplicado;
-
-
+            p.DescuentoAplicado = DescuentoAplicado;
 
 
 
-            context.Presupuestos.Add(c);
+
+
+            context.Presupuestos.Add(p);
 
 
 
@@ -662,17 +662,17 @@ namespace GALVATIX.DL
 
 
 
-            var c = ObtenerPorID(PresupuestoID);
+            var p = ObtenerPorID(PresupuestoID);
 
 
 
             // A missing ID returns 0 instead of throwing, unlike AceptarPresupuesto and
             // MarcarComoFacturado.
-            if (c != null)
+            if (p != null)
 
             {
 
-                context.Presupuestos.Remove(c);
+                context.Presupuestos.Remove(p);
 
                 return SaveChanges();
 
@@ -720,31 +720,31 @@ namespace GALVATIX.DL
 
 
 
-            var c = ObtenerPorID(PresupuestoID);
+            var p = ObtenerPorID(PresupuestoID);
 
 
 
-            if (c != null)
+            if (p != null)
 
             {
 
    
 
-                c.ClienteID = ClienteID;
+                p.ClienteID = ClienteID;
 
-                c.FechaCreacion = FechaCreacion;
+                p.FechaCreacion = FechaCreacion;
 
-                c.ValidoHasta = ValidoHasta;
+                p.ValidoHasta = ValidoHasta;
 
                 // Same null rule as Insertar: a null Descripcion throws before anything is saved.
-                c.Descripcion = Descripcion.Trim();
+                p.Descripcion = Descripcion.Trim();
 
-                c.ObservacionesCliente = ObservacionesCliente;
+                p.ObservacionesCliente = ObservacionesCliente;
 
-                c.ObservacionesInternas = ObservacionesInternas;
+                p.ObservacionesInternas = ObservacionesInternas;
 
                 // A new discount reaches Importe and Beneficio through Recalcular after the save.
-                c.DescuentoAplicado = DescuentoAplicado;
+                p.DescuentoAplicado = DescuentoAplicado;
 
 
 
@@ -898,7 +898,7 @@ namespace GALVATIX.DL
             var p = GetUnPresupuestoSinAceptarConLineas(PresupuestoID).First();
 
             // New numbering is 10, 20, 30…, which leaves gaps of 10 between consecutive lines.
-            int Linea = 10;
+            int orden = 10;
 
 
 
@@ -930,9 +930,9 @@ namespace GALVATIX.DL
 
             {
 
-                l.Orden = Linea;
+                l.Orden = orden;
 
-                Linea = Linea + 10;
+                orden = orden + 10;
 
             }
 

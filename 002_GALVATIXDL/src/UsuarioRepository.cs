@@ -136,23 +136,19 @@ namespace GALVATIX.DL
             {
                 sb.Append(buffer[i].ToString("x2"));
             }
-            string miHash = sb.ToString();
-            return miHash;
+            return sb.ToString();
         }
 
         public int VerificarClave(string alias, string clave)
         {
             Usuario u = ObtenerPorAlias(alias);
-            int MesesCampioClave = new DatoPropioRepository().ObtenerUnico().MesesCambioContraseña;
+            int MesesCambioClave = new DatoPropioRepository().ObtenerUnico().MesesCambioContraseña;
 
             if (u == null)
                 return (int)Enumeradores.ClaveUsuario.NoExiste;
 
             if (!u.Activo || u.Bloqueado || u.AccesosErroneos >= (int)Enumeradores.ClaveUsuario.Maximo_Numero_Acceso_Erroneo)
-            {
-                u = null;
                 return (int)Enumeradores.ClaveUsuario.NoExiste;
-            }
             if (u.Clave != Calculo_Clave(clave))
             {
                 u.AccesosErroneos += 1;
@@ -160,7 +156,7 @@ namespace GALVATIX.DL
                 return (int)Enumeradores.ClaveUsuario.NoExiste;
             }
 
-            if (u.FechaCambioContraseña.AddMonths(MesesCampioClave) < DateTime.Now)
+            if (u.FechaCambioContraseña.AddMonths(MesesCambioClave) < DateTime.Now)
                 return (int)Enumeradores.ClaveUsuario.Vencida;
 
             u.AccesosErroneos = 0;
@@ -221,7 +217,7 @@ namespace GALVATIX.DL
             }
         }
 
-        public bool BloquearUsurios()
+        public bool BloquearUsuarios()
         {
             try
             {

@@ -387,7 +387,7 @@ namespace GALVATIX.Web.Gestion
         protected void btnBloquear_Click(object sender, EventArgs e)
         {
             GALVATIX.DL.UsuarioRepository repUsuario = new GALVATIX.DL.UsuarioRepository();
-            if (repUsuario.BloquearUsurios())
+            if (repUsuario.BloquearUsuarios())
                 Master.SetStatus("Todos los usuarios han sido bloqueados", System.Drawing.Color.Green);
 
         }
