@@ -23,9 +23,7 @@ namespace GALVATIX.DL
             // Municipio and its Provincia are loaded along with the row. First throws
             // InvalidOperationException on an empty table, and nothing here catches it, so it is
             // not rewrapped.
-            List<DatoPropio> result = context.Set<DatoPropio>().Include("Municipio").Include("Municipio.Provincia").ToList();
-
-            return result.First();
+            return context.Set<DatoPropio>().Include("Municipio").Include("Municipio.Provincia").ToList().First();
 
         }
 

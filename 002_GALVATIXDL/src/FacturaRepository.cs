@@ -534,7 +534,7 @@ namespace GALVATIX.DL
             // TipoIVA is a percentage. Example: Importe 150.00 at TipoIVA 21 gives 31.50 VAT and
             // an ImporteTotal of 181.50. Each part is rounded separately, so the total is the
             // exact sum of two rounded figures.
-            factura.ImporteIva = Math.Round((factura.Importe * (decimal)factura.TipoIVA) / 100, 2);
+            factura.ImporteIva = Math.Round((factura.Importe * factura.TipoIVA) / 100, 2);
             factura.ImporteTotal = factura.Importe + factura.ImporteIva;
 
             SaveChanges();
@@ -596,9 +596,9 @@ namespace GALVATIX.DL
         /// </summary>
         public void Reordenar(int FacturaID)
         {
-            Factura presupuesto = GetUnaFacturaSinEmitirConLineas(FacturaID).First();
+            Factura factura = GetUnaFacturaSinEmitirConLineas(FacturaID).First();
 
-            foreach (var linea in presupuesto.LineasFactura.OrderBy(r => r.Orden))
+            foreach (var linea in factura.LineasFactura.OrderBy(r => r.Orden))
             {
                 // Subtracting the same amount from every line keeps their relative order. Saving
                 // before renumbering means that, when the new values are written, no line still
@@ -614,7 +614,7 @@ namespace GALVATIX.DL
 
             // These are the shifted values from the first pass. Sorting them gives the same order
             // as before the shift.
-            foreach (var linea in presupuesto.LineasFactura.OrderBy(r => r.Orden))
+            foreach (var linea in factura.LineasFactura.OrderBy(r => r.Orden))
             {
                 linea.Orden = orden;
                 orden = orden + 10;

@@ -86,11 +86,9 @@ namespace GALVATIX.DL
             {
 
                 // This overload does not filter and does not load Provincia.
-                IEnumerable<Municipio> Municipios = context.Municipios
+                return context.Municipios
                                  .OrderBy(r => r.Nombre)
                                   .ToList();
-
-                return Municipios;
 
 
             }
