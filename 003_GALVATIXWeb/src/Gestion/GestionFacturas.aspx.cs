@@ -29,8 +29,7 @@ namespace GALVATIX.Web.Gestion
 
 
         /// <summary>
-        /// Permission is checked only on the first request; postbacks rely on that first check and
-        /// never read the session flag again.
+        /// Permission is checked on every request, postbacks included.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {

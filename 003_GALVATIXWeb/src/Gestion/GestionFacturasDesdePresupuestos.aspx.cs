@@ -30,7 +30,7 @@ namespace GALVATIX.Web.Gestion
 
         /// <summary>
         /// This page is gated by the quote permission rather than the invoice permission, and the
-        /// check runs only on the first request.
+        /// check runs on every request.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
