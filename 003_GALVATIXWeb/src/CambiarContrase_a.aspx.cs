@@ -10,9 +10,9 @@ namespace GALVATIX.Web
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            UsuarioRepository usInterfaz = new UsuarioRepository();
+            UsuarioRepository repUsuario = new UsuarioRepository();
             //Sin usuario en sesión, o si se venció la contraseña o el administrador  obligo a cambiar
-            if (Session["Usuario"] == null || usInterfaz.VencerLaClave(((Usuario)Session["Usuario"]).Alias) == true)
+            if (Session["Usuario"] == null || repUsuario.VencerLaClave(((Usuario)Session["Usuario"]).Alias) == true)
             {
                 Session["Usuario"] = null;
                 System.Web.Security.FormsAuthentication.SignOut();

@@ -28,7 +28,7 @@ namespace GALVATIX.Web
         protected void Logon_Click(object sender, EventArgs e)
         {
 
-            int aux;
+            int resultado;
 
             if (!Page.IsValid)
             {
@@ -38,14 +38,14 @@ namespace GALVATIX.Web
             {
                 Usuario usuario = new UsuarioRepository().ObtenerPorAlias(UsuarioTextBox.Text);
 
-                aux = Seguridad.Verificar(UsuarioTextBox.Text,PasswordTextBox.Text);
-                if (aux > 0) //Si verificado y password no caducada
+                resultado = Seguridad.Verificar(UsuarioTextBox.Text,PasswordTextBox.Text);
+                if (resultado > 0) //Si verificado y password no caducada
                 {
                     //el usuario queda en la sesión solo cuando la password es correcta y vigente
                     Session["Usuario"] = usuario;
                     System.Web.Security.FormsAuthentication.RedirectFromLoginPage(UsuarioTextBox.Text, false);
                 }
-                else if(aux == 0) 
+                else if(resultado == (int)Enumeradores.ClaveUsuario.Vencida) 
                 {
                     //0: password correcta pero caducada
                     Master.SetStatus("Usuario y password correctos pero la contraseña está vencida.<br/>Por favor, introduzca una nueva contraseña.", Color.Green);
@@ -80,7 +80,7 @@ namespace GALVATIX.Web
 
         protected void Cambiar_password_Click(object sender, System.EventArgs e)
         {
-            Boolean aux;
+            Boolean cambiada;
 
 
             if (!Page.IsValid)
@@ -91,9 +91,9 @@ namespace GALVATIX.Web
             try
             {
                 Usuario usuario = new UsuarioRepository().ObtenerPorAlias(UsuarioTextBox.Text);
-                aux = Seguridad.CambiarPassword(UsuarioTextBox.Text, NuevoPasswordTextBox.Text);
+                cambiada = Seguridad.CambiarPassword(UsuarioTextBox.Text, NuevoPasswordTextBox.Text);
 
-                if (aux)
+                if (cambiada)
                 {
                     //si todo es correcto, no damos ningún mensaje y dejamos pasar al usuario
                     Session["Usuario"] = usuario;
@@ -111,11 +111,11 @@ namespace GALVATIX.Web
         {
             // nos trsamos de evento para comprobar como condición que el nuevo password no sea igual al viejo
 
-            int iaux;
+            int resultado;
 
             args.IsValid = true;
-            iaux = Seguridad.Verificar(UsuarioTextBox.Text, NuevoPasswordTextBox.Text);
-            if(iaux>=0)
+            resultado = Seguridad.Verificar(UsuarioTextBox.Text, NuevoPasswordTextBox.Text);
+            if(resultado >= (int)Enumeradores.ClaveUsuario.Vencida)
             {
                 ((CustomValidator)source).ErrorMessage = "El password introducido coincide con el actual. Por favor, use uno distinto";
                 args.IsValid = false;

@@ -26,7 +26,7 @@ namespace GALVATIX.Web
                     // With no last sign-in recorded, the field stays as the markup leaves it.
                     if (usuario.UltimaEntrada.HasValue)
                     {
-                        this.UltimaEntrada.Text = Convert.ToDateTime(usuario.UltimaEntrada).ToLongDateString() + " a las " + Convert.ToDateTime(usuario.UltimaEntrada).ToShortTimeString();
+                        this.UltimaEntrada.Text = usuario.UltimaEntrada.Value.ToLongDateString() + " a las " + usuario.UltimaEntrada.Value.ToShortTimeString();
                     }
                 }
             }

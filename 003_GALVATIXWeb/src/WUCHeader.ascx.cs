@@ -11,7 +11,6 @@ namespace GALVATIX.Web
 {
     public partial class WUCHeader : System.Web.UI.UserControl
     {
-        public System.Diagnostics.EventLog eventLog = new System.Diagnostics.EventLog();
 
         protected void Page_Load(object sender, EventArgs e)
         {
