@@ -103,7 +103,7 @@ namespace GALVATIX.Web.Gestion
         }
         protected void FormView1_ItemCommand(object sender, FormViewCommandEventArgs e)
         {
-            switch((string)e.CommandName)
+            switch(e.CommandName)
             {
                 case "Cancel":
                     Master.SetStatus("Actualización cancelada", Color.SteelBlue);
@@ -219,10 +219,10 @@ namespace GALVATIX.Web.Gestion
         {
             TextBox TBIban = (TextBox)FormView1.Row.FindControl(((CustomValidator)source).ControlToValidate);
 
-            string Mensage = string.Empty;
-            if (!Cuenta.CompruebaIBAN(TBIban.Text, out Mensage ))
+            string mensaje = string.Empty;
+            if (!Cuenta.CompruebaIBAN(TBIban.Text, out mensaje ))
             {
-                (source as CustomValidator).ErrorMessage = "- IBAN incorrecto. Razón: " + Mensage;
+                (source as CustomValidator).ErrorMessage = "- IBAN incorrecto. Razón: " + mensaje;
                 args.IsValid = false;
             }
             else { args.IsValid = true ; }

@@ -294,11 +294,11 @@ namespace GALVATIX.Web.Gestion
 
         protected void CustomValidator_NIFTextBox_ServerValidate(object source, ServerValidateEventArgs args)
         {
-            TextBox txtUltimoIDTextBox = (TextBox)FormView1.Row.FindControl(((CustomValidator)source).ControlToValidate);
+            TextBox txtNIF = (TextBox)FormView1.Row.FindControl(((CustomValidator)source).ControlToValidate);
 
             VatNumber vat = new VatNumber();
 
-            vat.IDVatNumber = txtUltimoIDTextBox.Text.ToUpper();
+            vat.IDVatNumber = txtNIF.Text.ToUpper();
             args.IsValid = true;
             if (!vat.IsValid)
             {
@@ -309,10 +309,10 @@ namespace GALVATIX.Web.Gestion
 
         protected void CustomValidator_IBANTextBox_ServerValidate(object source, ServerValidateEventArgs args)
         {
-            TextBox txtUltimoIDTextBox = (TextBox)FormView1.Row.FindControl(((CustomValidator)source).ControlToValidate);
+            TextBox txtIBAN = (TextBox)FormView1.Row.FindControl(((CustomValidator)source).ControlToValidate);
             string retorno = string.Empty;
 
-            if(!Cuenta.CompruebaIBAN(txtUltimoIDTextBox.Text, out retorno))
+            if(!Cuenta.CompruebaIBAN(txtIBAN.Text, out retorno))
             {
                 ((CustomValidator)source).ErrorMessage = "- IBAN incorrecto. Razón: " + retorno;
                 args.IsValid = false;
@@ -332,7 +332,7 @@ namespace GALVATIX.Web.Gestion
             TextBox txtCodigo_postal = (TextBox)FormView1.Row.FindControl(((CustomValidator)source).ControlToValidate);
 
             /*Mediante la extracción del valor del ddl de municipio*/
-            var municipio = new MunicipioRepository().ObtenerPorID(ddlCodigo_INE.SelectedValue.ToString());
+            var municipio = new MunicipioRepository().ObtenerPorID(ddlCodigo_INE.SelectedValue);
 
             /* Comparación de el 2 primeros valores del INE del municipio con el dígito del código postal */
             if (txtCodigo_postal.Text.Length < 2 || municipio.ProvinciaID != txtCodigo_postal.Text.Substring(0, 2))

@@ -156,13 +156,13 @@ namespace GALVATIX.Web.Gestion
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                LineaFactura row = e.Row.DataItem as LineaFactura;
+                LineaFactura linea = e.Row.DataItem as LineaFactura;
                 // Assumes the delete button is the first control of the first column.
                 ImageButton btn = (ImageButton)e.Row.Cells[0].Controls[0];
                 // Single quotes in the text become double quotes so they cannot close the
                 // JavaScript string literal. For example, a line with Orden 3 reads "Atención, se
                 // borrarán los datos de 3-…".
-                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(row.Orden.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(row.Texto.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
+                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(linea.Orden.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(linea.Texto.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
             }
         }
         /// <summary>

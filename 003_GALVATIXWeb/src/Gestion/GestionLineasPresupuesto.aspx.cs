@@ -146,11 +146,11 @@ namespace GALVATIX.Web.Gestion
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                LineaPresupuesto row = e.Row.DataItem as LineaPresupuesto;
+                LineaPresupuesto linea = e.Row.DataItem as LineaPresupuesto;
                 ImageButton btn = (ImageButton)e.Row.Cells[0].Controls[0];
                 // Single quotes in the text become double quotes so they cannot end the JavaScript
                 // string.
-                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(row.Orden.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(row.Texto.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
+                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(linea.Orden.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(linea.Texto.Replace("'","\"")) + ".\\n\\n ¿Esta seguro?'))return false");
             }
         }
         /// <summary>

@@ -152,11 +152,11 @@ namespace GALVATIX.Web.Gestion
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                Municipio row = e.Row.DataItem as Municipio;
+                Municipio municipio = e.Row.DataItem as Municipio;
                 ImageButton btn = (ImageButton)e.Row.Cells[0].Controls[0];
-                // The name is escaped for the JavaScript string; its escaped single quotes then
-                // become escaped double quotes.
-                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(row.Codigo_INE) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(row.Nombre).Replace("'","\"") + ".\\n\\n ¿Esta seguro?'))return false");
+                // The name is escaped for the JavaScript string, so a quote in it cannot end the
+                // confirm text.
+                btn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(municipio.Codigo_INE) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(municipio.Nombre).Replace("'","\"") + ".\\n\\n ¿Esta seguro?'))return false");
             }
         }
         #endregion

@@ -92,7 +92,7 @@ namespace GALVATIX.Web.Gestion {
 
                 // DataItem is cast with "as", so a data source returning another type gives null
                 // here and the next lines throw.
-                GALVATIX.DL.Proveedor oBj = e.Row.DataItem as GALVATIX.DL.Proveedor;
+                GALVATIX.DL.Proveedor proveedor = e.Row.DataItem as GALVATIX.DL.Proveedor;
                 // Assumes the delete button is the first control of the first column; reordering
                 // grid columns breaks this cast.
                 ImageButton oImgBtn = (ImageButton)e.Row.Cells[0].Controls[0];
@@ -100,20 +100,19 @@ namespace GALVATIX.Web.Gestion {
                 // JavaScript string inside confirm(); returning false cancels the postback and the
                 // delete.
                 oImgBtn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de "
-                    + Server.HtmlEncode(oBj.ProveedorID.ToString())
-                    + "-" + System.Web.HttpUtility.JavaScriptStringEncode(oBj.Denominacion.Replace("'", "\""))
+                    + Server.HtmlEncode(proveedor.ProveedorID.ToString())
+                    + "-" + System.Web.HttpUtility.JavaScriptStringEncode(proveedor.Denominacion.Replace("'", "\""))
                     + ".\\n\\n ¿Esta seguro?'))return false");
                 // Column index 4 is assumed to hold the Activo field; its text is replaced with
                 // Si/No coloured green or red.
-                TableCell cell = e.Row.Cells[4]; cell.Text = oBj.Activo ? "Si" : "No"; cell.ForeColor = oBj.Activo ? Color.Green : Color.Red;
+                TableCell cell = e.Row.Cells[4]; cell.Text = proveedor.Activo ? "Si" : "No"; cell.ForeColor = proveedor.Activo ? Color.Green : Color.Red;
             }
         }
         #endregion
 
         #region FormView
         protected void FormView1_ItemCommand(object sender, FormViewCommandEventArgs e) {
-            string cual = e.CommandName;
-            switch (cual) {
+            switch (e.CommandName) {
                 case "Cancel":
                     Master.SetStatus("Actualización cancelada", Color.SteelBlue);
                     this.FormView1.ChangeMode(FormViewMode.ReadOnly);
@@ -254,7 +253,7 @@ namespace GALVATIX.Web.Gestion {
             // The tax ID is upper-cased before checking, so lowercase letters in the entry are
             // accepted.
             idvatnumber.IDVatNumber = tbx.Text.ToUpper();
-            args.IsValid = true; ;
+            args.IsValid = true;
             if (!idvatnumber.IsValid) {
                 ((CustomValidator)source).ErrorMessage = "Nif es erroneo. La razón es " + idvatnumber.ValidationReason;
                 args.IsValid = false;

@@ -113,7 +113,7 @@ namespace GALVATIX.Web.Gestion
         }
         protected void FormView1_ItemCommand(object sender, FormViewCommandEventArgs e)
         {
-            switch((string)e.CommandName)
+            switch(e.CommandName)
             {
                 case "Cancel":
                     Master.SetStatus("Actualización cancelada", Color.SteelBlue);

@@ -99,11 +99,11 @@ namespace GALVATIX.Web.Gestion {
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e) {
             if (e.Row.RowType == DataControlRowType.DataRow) {
 
-                GALVATIX.DL.TipoFacturacion oBj = e.Row.DataItem as GALVATIX.DL.TipoFacturacion;
+                GALVATIX.DL.TipoFacturacion tipoFacturacion = e.Row.DataItem as GALVATIX.DL.TipoFacturacion;
                 ImageButton oImgBtn = (ImageButton)e.Row.Cells[0].Controls[0];
                 oImgBtn.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " 
-                    + Server.HtmlEncode(oBj.TipoFacturacionID.ToString()) 
-                    + "-" + System.Web.HttpUtility.JavaScriptStringEncode(oBj.Descripcion).Replace("'","\"") 
+                    + Server.HtmlEncode(tipoFacturacion.TipoFacturacionID.ToString()) 
+                    + "-" + System.Web.HttpUtility.JavaScriptStringEncode(tipoFacturacion.Descripcion).Replace("'","\"") 
                     + ".\\n\\n ¿Esta seguro?'))return false");
             }
         }
@@ -111,8 +111,7 @@ namespace GALVATIX.Web.Gestion {
 
         #region FormView
         protected void FormView1_ItemCommand(object sender, FormViewCommandEventArgs e) {
-            string cual = e.CommandName;
-            switch (cual) {
+            switch (e.CommandName) {
                 case "Cancel":
                     Master.SetStatus("Actualización cancelada", Color.SteelBlue);
                     this.FormView1.ChangeMode(FormViewMode.ReadOnly);
