@@ -1,4 +1,4 @@
-<%@ Page Title="GALVATIX - Tipos de producto" Language="C#" MasterPageFile="~/MasterPage.Master" AutoEventWireup="true" CodeBehind="GestionTipoProducto.cs" Inherits="GALVATIX.Web.Gestion.GestionTipoProducto" %>
+<%@ Page Title="GALVATIX - Tipos de producto" Language="C#" MasterPageFile="~/MasterPage.Master" AutoEventWireup="true" CodeBehind="GestionTipoProducto.aspx.cs" Inherits="GALVATIX.Web.Gestion.GestionTipoProducto" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolderMain" runat="server">
     <table id="HeaderTable" runat="server">
         <tr><td><h2>Tipos de producto</h2></td></tr>

@@ -174,16 +174,16 @@ namespace GALVATIX.Web.Gestion
             // Make sure we aren't in header/footer rows
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                // The data item is expected to be a TipoProducto; any other type leaves DataRow
+                // The data item is expected to be a TipoProducto; any other type leaves tipoProducto
                 // null and the next lines throw.
-                var DataRow = e.Row.DataItem as DL.TipoProducto;
+                var tipoProducto = e.Row.DataItem as DL.TipoProducto;
 
                 // The delete button must be the first control in the first cell; changing the
                 // column order breaks this cast.
                 var deleteButton = (ImageButton)e.Row.Cells[0].Controls[0];
-                // Single quotes are replaced in the description so it cannot end the JavaScript
+                // The description is escaped for JavaScript so a quote in it cannot end the
                 // string inside confirm.
-                deleteButton.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(DataRow.TipoProductoID.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(DataRow.Descripcion).Replace("'", "\"") + ".\\n\\n ¿Esta seguro?'))return false");
+                deleteButton.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(tipoProducto.TipoProductoID.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(tipoProducto.Descripcion).Replace("'", "\"") + ".\\n\\n ¿Esta seguro?'))return false");
             }
         }
 

@@ -1,4 +1,4 @@
-<%@ Page Title="GALVATIX - Usuarios" Language="C#" MasterPageFile="~/MasterPage.Master" AutoEventWireup="true" CodeBehind="GestionUsuarios.cs" Inherits="GALVATIX.Web.Gestion.GestionUsuarios" %>
+<%@ Page Title="GALVATIX - Usuarios" Language="C#" MasterPageFile="~/MasterPage.Master" AutoEventWireup="true" CodeBehind="GestionUsuarios.aspx.cs" Inherits="GALVATIX.Web.Gestion.GestionUsuarios" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolderMain" runat="server">
     <table id="HeaderTable" runat="server">
         <tr><td><h2>Usuarios</h2></td></tr>

@@ -142,7 +142,7 @@ namespace GALVATIX.Web.Gestion
             // Make sure we aren't in header/footer rows
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                var DataRow = e.Row.DataItem as DL.Usuario;
+                var usuario = e.Row.DataItem as DL.Usuario;
 
                 // The delete button must be the first control in the first cell; column changes
                 // break this cast.
@@ -150,7 +150,7 @@ namespace GALVATIX.Web.Gestion
 
                 // The "adm" account cannot be deleted from the grid, so its delete button is
                 // hidden.
-                if (DataRow.Alias == "adm")
+                if (usuario.Alias == "adm")
                 {
                     deleteButton.Visible = false;
                 }
@@ -158,17 +158,17 @@ namespace GALVATIX.Web.Gestion
                 {
                     // Single quotes in the name are replaced so the confirm string stays valid
                     // JavaScript.
-                    deleteButton.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(DataRow.UsuarioID.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(DataRow.Nombre.Replace("'", "\"")) + ".\\n\\n ¿Esta seguro?'))return false");
+                    deleteButton.Attributes.Add("onclick", "if(!confirm('Atención, se borrarán los datos de " + Server.HtmlEncode(usuario.UsuarioID.ToString()) + "-" + System.Web.HttpUtility.JavaScriptStringEncode(usuario.Nombre.Replace("'", "\"")) + ".\\n\\n ¿Esta seguro?'))return false");
                 }
                 // Cells 4 and 5 must be the Activo and Bloqueado columns; reordering the grid
                 // columns puts these texts in the wrong place.
-                TableCell atributo = e.Row.Cells[4];
-                atributo.Text = DataRow.Activo ? "Si" : "No";
-                atributo.ForeColor = (DataRow.Activo) ? System.Drawing.Color.Green : System.Drawing.Color.Red;
+                TableCell celda = e.Row.Cells[4];
+                celda.Text = usuario.Activo ? "Si" : "No";
+                celda.ForeColor = (usuario.Activo) ? System.Drawing.Color.Green : System.Drawing.Color.Red;
 
-                atributo = e.Row.Cells[5];
-                atributo.Text = DataRow.Bloqueado ? "Si" : "No";
-                atributo.ForeColor = (DataRow.Bloqueado) ? System.Drawing.Color.Red : System.Drawing.Color.Green;
+                celda = e.Row.Cells[5];
+                celda.Text = usuario.Bloqueado ? "Si" : "No";
+                celda.ForeColor = (usuario.Bloqueado) ? System.Drawing.Color.Red : System.Drawing.Color.Green;
 
             }
         }
@@ -358,12 +358,12 @@ namespace GALVATIX.Web.Gestion
             CheckBox pre = (CheckBox)(FormView1.FindControl("PresupuestoCheckBox"));
             CheckBox fac = (CheckBox)(FormView1.FindControl("FacturaCheckBox"));
             CheckBox gas = (CheckBox)(FormView1.FindControl("GastoCheckBox"));
-            CheckBox cal = (CheckBox)(FormView1.FindControl("ContabilidadCheckBox"));
+            CheckBox con = (CheckBox)(FormView1.FindControl("ContabilidadCheckBox"));
 
             args.IsValid = true;
 
             // Fails only when all five roles are unchecked; one checked role is enough.
-            if ((!adm.Checked) && (!pre.Checked) && (!fac.Checked) && (!gas.Checked) && (!cal.Checked))
+            if ((!adm.Checked) && (!pre.Checked) && (!fac.Checked) && (!gas.Checked) && (!con.Checked))
             {
                 ((CustomValidator)source).ErrorMessage = "El usuario debe tener al menos un rol asignado";
                 args.IsValid = false;

@@ -1,4 +1,4 @@
-<%@ Page Title="GALVATIX - Imprimir factura" Language="C#" MasterPageFile="~/MasterPage.Master" AutoEventWireup="true" CodeBehind="FacturaParaElCliente.cs" Inherits="GALVATIX.Web.Reportes.FacturaParaElCliente" %>
+<%@ Page Title="GALVATIX - Imprimir factura" Language="C#" MasterPageFile="~/MasterPage.Master" AutoEventWireup="true" CodeBehind="FacturaParaElCliente.aspx.cs" Inherits="GALVATIX.Web.Reportes.FacturaParaElCliente" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolderMain" runat="server">
     <table id="HeaderTable" runat="server">
         <tr><td><h2>Imprimir factura para el cliente</h2></td></tr>

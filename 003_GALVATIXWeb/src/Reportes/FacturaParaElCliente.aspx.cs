@@ -102,7 +102,6 @@ namespace GALVATIX.Web.Reportes
             // Make sure we aren't in header/footer rows
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                var DataRow = e.Row.DataItem as DL.LineaFactura;
             }
         }
 
@@ -127,7 +126,7 @@ namespace GALVATIX.Web.Reportes
         }
 
         /// <summary>
-        /// Printing hides all page tables and grids so only the report viewer is shown.
+        /// Printing hides the header and search tables and all grids so only the report viewer is shown.
         /// </summary>
         protected void GridViewUnico_RowCommand(object sender, GridViewCommandEventArgs e)
         {
@@ -150,11 +149,11 @@ namespace GALVATIX.Web.Reportes
 
                     // The names "Datos" and "DatosPropios" must match the dataset names in
                     // Factura.rdlc or the report cannot find its data.
-                    ReportDataSource datasource = new ReportDataSource("Datos", this.odsFactura);
-                    ReportViewer1.LocalReport.DataSources.Add(datasource);
+                    ReportDataSource rdFactura = new ReportDataSource("Datos", this.odsFactura);
+                    ReportViewer1.LocalReport.DataSources.Add(rdFactura);
 
-                    ReportDataSource datasource2 = new ReportDataSource("DatosPropios", this.odsDatosPropios);
-                    ReportViewer1.LocalReport.DataSources.Add(datasource2);
+                    ReportDataSource rdDatosPropios = new ReportDataSource("DatosPropios", this.odsDatosPropios);
+                    ReportViewer1.LocalReport.DataSources.Add(rdDatosPropios);
                     break;
             }
         }

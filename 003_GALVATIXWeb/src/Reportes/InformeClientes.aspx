@@ -1,4 +1,4 @@
-<%@ Page Title="GALVATIX - Informe de clientes" Language="C#" MasterPageFile="~/MasterPage.Master" AutoEventWireup="true" CodeBehind="InformeClientes.cs" Inherits="GALVATIX.Web.Reportes.InformeClientes" %>
+<%@ Page Title="GALVATIX - Informe de clientes" Language="C#" MasterPageFile="~/MasterPage.Master" AutoEventWireup="true" CodeBehind="InformeClientes.aspx.cs" Inherits="GALVATIX.Web.Reportes.InformeClientes" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolderMain" runat="server">
     <table id="HeaderTable">
         <tr><td><h2>Informe de clientes</h2></td></tr>
