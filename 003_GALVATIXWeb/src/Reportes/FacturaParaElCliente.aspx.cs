@@ -99,10 +99,6 @@ namespace GALVATIX.Web.Reportes
 
         protected void GridView2_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            // Make sure we aren't in header/footer rows
-            if (e.Row.RowType == DataControlRowType.DataRow)
-            {
-            }
         }
 
         protected void btnFilter_Click(object sender, EventArgs e)
